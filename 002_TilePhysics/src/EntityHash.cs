@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Quasar;
-using Quasar.Devices;
 using Quasar.Global;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;

@@ -1,5 +1,6 @@
 using System;
 
+using Quasar;
 using Quasar.Meshes.Generic;
 using Quasar.Shaders;
 using Quasar.Global.Vertex;
@@ -46,7 +47,7 @@ namespace TilePhysics.Debug
 			FirstMaterial.RenderPriority = Material.Priority.UI;
 
 			// Colour comes from per-vertex colour only, drawn at UI priority.
-			shader = Shaders.ShaderManager.Shaders[ "VertexColor" ];
+			shader = ShaderManager.Shaders[ "VertexColor" ];
 			// Fixed capacity of 4096 vertices, shared by tiles and bodies.
 			initMesh( 1024 * 4 );
 		}
