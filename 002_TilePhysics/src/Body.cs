@@ -245,6 +245,8 @@ namespace TilePhysics
         {
             collidingTiles.Clear();
             previouslyCollidingTiles.Clear();
+            collidingBodies.Clear();
+            previouslyCollidingBodies.Clear();
         }
 
         /// <summary>

@@ -62,7 +62,7 @@ namespace TilePhysics.Debug
 			}
 
 			int it = 0;
-			for( int x = 0; x < world.WorldSize.X; x++ )
+			for( int x = 0; x < world.WorldSize.X && it + 6 <= 1024 * 4; x++ )
 			{
 				for( int y = 0; y < world.WorldSize.Y; y++ )
 				{
@@ -99,9 +99,7 @@ namespace TilePhysics.Debug
 
 					it += 6;
 
-					// This break leaves only the inner loop; the outer loop keeps going and can
-					// write past the limit.
-					if( it >= 1024 * 4 )
+					if( it + 6 > 1024 * 4 )
 						break;
 				}
 			}
@@ -112,6 +110,9 @@ namespace TilePhysics.Debug
 			int i = 0;
 			foreach( var b in world.Bodies )
 			{
+				if( it + 6 > 1024 * 4 )
+					break;
+
 				var bl = b.Position + new Vector2( -0.5f, 0.5f ) * b.Size;
 				var tl = b.Position + new Vector2( 0.5f, 0.5f ) * b.Size;
 				var tr = b.Position + new Vector2( 0.5f, -0.5f ) * b.Size;
@@ -133,9 +134,6 @@ namespace TilePhysics.Debug
 				verticesBuffer[it + 5] = new VertexPositionColor( transformOp(br), new Color( b.IsOnGround ? new Vector4( 0.0f, 1.0f, 0.0f, 1.0f ) : clr ) );
 
 				it += 6;
-
-				if( it >= 1024 * 4 )
-					break;
 
 				i++;
 			}
