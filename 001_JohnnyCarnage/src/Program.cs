@@ -1,19 +1,11 @@
 #region Using Statements
 using Quasar.GameUtils.Game;
-using Quasar.GameUtils.OnScreenKeyboard;
 using Quasar.Global;
-using Quasar.Input.ControlComponents;
-using Quasar.Template.Layout.Components.Compositions;
-using Quasar.Template.Layout.Highlights;
-using Quasar.Template.Layout.Components.Events;
 using Quasar.Audios;
 using JohnnyCarnage.Template;
-using Quasar.Template.Layout.Components;
 using JohnnyCarnage.Logic.Stage;
 using JohnnyCarnage.Items.Game;
 using JohnnyCarnage.Sections;
-using Quasar.Audios.Xact;
-using Quasar.Fonts;
 using JohnnyCarnage.Logic.Stage.Definition;
 #endregion
 

@@ -1,8 +1,7 @@
 using System;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Quasar;
-using Quasar.Meshes.Algebra;
-using Quasar.Graphics;
 using Quasar.Meshes.Generic;
 using Quasar.Global.Vertex;
 using Quasar.Shaders;

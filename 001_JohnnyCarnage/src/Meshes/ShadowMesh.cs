@@ -5,6 +5,7 @@ using Quasar;
 using Quasar.Meshes.Generic;
 using Quasar.Global.Vertex;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Quasar.Global;
 using Quasar.Shaders;
 

@@ -2,11 +2,7 @@
 
 using Microsoft.Xna.Framework;
 using Quasar;
-using Quasar.Graphics.Models;
-using Quasar.Graphics.Animations;
-using Quasar.Graphics;
 using Quasar.Meshes;
-using Quasar.Cameras;
 using Microsoft.Xna.Framework.Graphics;
 using Quasar.Textures;
 using JohnnyCarnage.Logic.Stage;

@@ -3,14 +3,12 @@ using JohnnyCarnage.Items.HUD;
 using JohnnyCarnage.Logic.Stage;
 using Microsoft.Xna.Framework;
 using Quasar;
-using Quasar.Game;
 using Quasar.Global;
 using Quasar.Input;
 using Quasar.Language;
 using Quasar.Meshes;
 using Quasar.Meshes.Text;
 using Quasar.Scenes;
-using Quasar.Graphics;
 using Quasar.GameUtils.Template;
 
 namespace JohnnyCarnage.Scenes

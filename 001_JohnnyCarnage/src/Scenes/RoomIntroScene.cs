@@ -1,11 +1,8 @@
 using System;
 using Microsoft.Xna.Framework;
 using Quasar;
-using Quasar.Global.BasicTypes;
 using Quasar.Meshes;
 using Quasar.Textures;
-using Quasar.MathLib;
-using Quasar.Controllers;
 using Quasar.Meshes.Text;
 using Quasar.Global;
 using Quasar.GameUtils.Template;

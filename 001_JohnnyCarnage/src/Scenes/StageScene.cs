@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Quasar;
 using Quasar.Elements;
-using Quasar.Camera;
 using Microsoft.Xna.Framework;
 using JohnnyCarnage.Logic.Stage;
 using JohnnyCarnage.Items.Game;

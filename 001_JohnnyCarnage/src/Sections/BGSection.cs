@@ -2,10 +2,6 @@
 
 using Microsoft.Xna.Framework;
 using Quasar;
-using Quasar.Graphics.Models;
-using Quasar.Graphics.Animations;
-using Quasar.Graphics;
-using Quasar.Cameras;
 using Microsoft.Xna.Framework.Graphics;
 using Quasar.Textures;
 using Quasar.Scenes;

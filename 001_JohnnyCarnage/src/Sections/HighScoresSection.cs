@@ -4,21 +4,18 @@ using JohnnyCarnage.Template;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Quasar;
-using Quasar.Game;
 using Quasar.Global;
 using Quasar.GUI;
 using Quasar.GUI.Controls;
 using Quasar.Input;
 using Quasar.Language;
-using Quasar.Player;
-using Quasar.Graphics;
 using Quasar.GameUtils.Game;
 using Quasar.GameUtils.Player;
 using Quasar.GameUtils.Sections;
 using Quasar.GameUtils.Scores;
 using Quasar.GameUtils.Template;
 using Quasar.GameUtils.Template.Controls;
-using Quasar.SceneGraph;
+using System;
 
 namespace JohnnyCarnage.Sections
 {
@@ -32,7 +29,7 @@ namespace JohnnyCarnage.Sections
         private ProHighscores<GameHighscore> highScores;
 
         public HighScoresSection()
-            : base((int)SectionId.Menu_HighScore, new Layout("", LanguageManager.Texts["HIGH_SCORES_CAPS"], ExtendedGameTemplate.Template))
+            : base((int)ExtendedGameState.HighScores, new Layout("", LanguageManager.Texts["HIGH_SCORES_CAPS"], ExtendedGameTemplate.Template))
         {
             // create highscores
             highScores = new ProHighscores<GameHighscore>(GameScoreManager.Instance, Layout);
@@ -79,7 +76,7 @@ namespace JohnnyCarnage.Sections
         private void GoBack()
         {
             // Cancel always goes to the arcade menu section, whatever section opened this one.
-            BaseGame.Instance.NextGameSectionId = (int)SectionId.Menu_Arcade; // back into arcade
+            BaseGame.Instance.NextGameSectionId = (int)GameState.MainMenu; // back into arcade
         }
 
 

@@ -46,7 +46,7 @@ namespace JohnnyCarnage.Sections
             if (!gameStart)
                 BaseGame.Instance.GoToMainScreen();
             else
-                BaseGame.Instance.NextGameSectionId = (int)GameSections.GameStartCutscene;
+                BaseGame.Instance.NextGameSectionId = (int)ExtendedGameState.Loading;
         }
 
         public override void MainLoop()

@@ -6,6 +6,7 @@ using Quasar.GameUtils.Game;
 using Quasar.GameUtils.Logic.Mode;
 using Quasar.GameUtils.Player;
 using Quasar.GUI;
+using Quasar;
 using Quasar.Scenes;
 using Quasar.GameUtils.Template.Controls;
 using Quasar.GameUtils.Sections;

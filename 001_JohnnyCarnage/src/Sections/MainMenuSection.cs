@@ -5,7 +5,6 @@ using Quasar.GUI;
 using Quasar.GUI.Controls;
 using Quasar.GUI.Controls.GroupControls;
 using Quasar.Global;
-using Quasar.GameUtils;
 using Quasar.GameUtils.Game;
 using Quasar.GameUtils.Logic.Mode;
 using Quasar.GameUtils.Sections;

@@ -14,7 +14,6 @@ using Quasar.GameUtils.Game;
 using JohnnyCarnage.Logic.Stage;
 using JohnnyCarnage.Logic.Stage.Definition;
 using JohnnyCarnage.Items.Game;
-using Quasar.GUI.Controls.GroupControls.ButtonActions;
 using JohnnyCarnage.Template;
 using JohnnyCarnage.Logic;
 using Quasar;
@@ -30,7 +29,7 @@ namespace JohnnyCarnage.Sections
         private Selector vibrationSelector;
 
         public SettingsSection() :
-            base((int)JohnnyCarnageGame.GameSections.Settings, new Layout("", LanguageManager.Texts["SETTINGS_TITLE"], ExtendedGameTemplate.Template))
+            base((int)ExtendedGameState.Settings, new Layout("", LanguageManager.Texts["SETTINGS_TITLE"], ExtendedGameTemplate.Template))
         {
             Group g = new Group(Layout);
             g.SetId("MainMenuGroup");
@@ -57,7 +56,7 @@ namespace JohnnyCarnage.Sections
         void OnGraphicsClick(Button arg1, Microsoft.Xna.Framework.PlayerIndex arg2)
         {
             Apply();
-            BaseGame.Instance.NextGameSectionId = (int)JohnnyCarnageGame.GameSections.GraphicsSettings;
+            BaseGame.Instance.NextGameSectionId = (int)ExtendedGameState.GraphicsSettings;
         }
 
         private void FillVibration()
@@ -141,7 +140,7 @@ namespace JohnnyCarnage.Sections
         private void GoBack()
         {
             Apply();
-            BaseGame.Instance.NextGameSectionId = (int)JohnnyCarnageGame.GameSections.MainMenu;
+            BaseGame.Instance.NextGameSectionId = (int)GameState.MainMenu;
         }
 
         public override void MainLoop()

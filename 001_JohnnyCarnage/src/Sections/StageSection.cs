@@ -8,7 +8,6 @@ using Quasar.Global;
 using Quasar.GUI;
 using Quasar.GUI.Controls;
 using Quasar.GUI.Controls.GroupControls;
-using Quasar.GameUtils;
 using Quasar.GameUtils.Audio;
 using Quasar.GameUtils.Game;
 using Quasar.GameUtils.Logic.Mode;

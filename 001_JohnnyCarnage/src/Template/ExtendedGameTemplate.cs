@@ -8,18 +8,9 @@ using Quasar.Meshes.Text;
 using JohnnyCarnage.Template.Controls;
 using Quasar.Global;
 using Quasar.Meshes;
-using Quasar.Meshes.Primitive;
-using Quasar.Meshes.Sized2D;
-using JohnnyCarnage.Menu;
-using JohnnyCarnage.Logic.Scene.Task;
-using JohnnyCarnage.Logic.Scene;
 using Quasar.Audios;
 using JohnnyCarnage.Scores;
-using Quasar.Meshes.Animations;
-using JohnnyCarnage.Menu.Screens;
 using Quasar.GUI.Controls.GroupControls;
-using GameSchemeBitmapFonts;
-using Quasar.Audios.DynamicMusic;
 
 namespace JohnnyCarnage.Template
 {

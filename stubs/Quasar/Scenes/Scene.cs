@@ -35,11 +35,9 @@ namespace Quasar
             elements.Remove(element);
         }
 
-        /// <summary>Updates the camera and every element, children included.</summary>
+        /// <summary>Updates every element, children included (a camera that should move is added as one).</summary>
         public virtual void Update()
         {
-            if (Camera != null)
-                Camera.Update();
             foreach (Element element in elements.ToArray())
                 element.Update();
         }

@@ -1,13 +1,10 @@
 using Microsoft.Xna.Framework;
-using Quasar.Global.BasicTypes;
 using Quasar;
 using Quasar.Meshes;
-using Quasar.Material;
 using Quasar.Global;
 using Quasar.Textures;
 using Quasar.Meshes.Text;
 using Quasar.GameUtils.Template;
-using Quasar.MathLib;
 using JohnnyCarnage.Logic.Stage;
 
 namespace JohnnyCarnage.Items.Game

@@ -3,11 +3,7 @@ using System;
 
 using Microsoft.Xna.Framework;
 using Quasar;
-using Quasar.Graphics.Models;
-using Quasar.Graphics.Animations;
-using Quasar.Graphics;
 using Quasar.Meshes;
-using Quasar.Cameras;
 using Microsoft.Xna.Framework.Graphics;
 using Quasar.Textures;
 using JohnnyCarnage.Logic.Stage;
@@ -72,7 +68,7 @@ namespace JohnnyCarnage.Items.Game
             {
                 // Only hero bullets scale the trail; an enemy bullet keeps whatever trailScale
                 // this reused item last held.
-                if (bullet.Side == Sides.Heroes)
+                if (bullet.Side == Sides.Player)
                     trailScale = 0.8f * bullet.BulletParameters.trailScale;
 
                 if (!trailAdded)

@@ -1,11 +1,9 @@
 using System;
 using Microsoft.Xna.Framework;
 using JohnnyCarnage.Logic.Stage;
-using Quasar.Colliders;
 using Quasar;
 using Quasar.Meshes;
 using Quasar.Global;
-using Quasar.Executables.Actions;
 using Quasar.Textures;
 
 namespace JohnnyCarnage.Items.Game

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Quasar.Elements;
-using Quasar.Maths;
 using Quasar.Global;
 using Microsoft.Xna.Framework;
 using Quasar.Meshes;
@@ -202,7 +201,7 @@ namespace JohnnyCarnage.Items.Game
 
                     switch (collision)
                     {
-                        case TileCollision.Platform:
+                        case TileCollision.Impassable:
                             rockMesh.AddRectangle(ref data);
 
                             // An open tile below means this is an underside, so it gets a ceiling
@@ -210,7 +209,7 @@ namespace JohnnyCarnage.Items.Game
                             // map, since the map frame hides that ring anyway.
                             if (y + 1 < room.World.WorldSize.Y &&
                                 room.World.GetTile(
-                                    new Int2(x, y + 1)).Collision != TileCollision.Platform)
+                                    new Int2(x, y + 1)).Collision != TileCollision.Impassable)
                             {
                                 borderData.Position = data.Position +
                                     new Vector3(0, 0.47f * room.World.TileSize.Y, 0);
@@ -233,7 +232,7 @@ namespace JohnnyCarnage.Items.Game
 
                             if (y - 1 >= 0 &&
                                 room.World.GetTile(new Int2(x, y - 1)).Collision !=
-                                TileCollision.Platform)
+                                TileCollision.Impassable)
                             {
                                 borderData.Position = data.Position +
                                     new Vector3(0, -0.47f * room.World.TileSize.Y, 0f);
@@ -245,8 +244,8 @@ namespace JohnnyCarnage.Items.Game
                                 // lamps or tall grass.
                                 bool nothing =
                                     y > 1 &&
-                                    room.World.GetTile(new Int2(x, y - 2)).Collision == TileCollision.Empty &&
-                                    room.World.GetTile(new Int2(x, y - 1)).Collision == TileCollision.Empty;
+                                    room.World.GetTile(new Int2(x, y - 2)).Collision == TileCollision.Passable &&
+                                    room.World.GetTile(new Int2(x, y - 1)).Collision == TileCollision.Passable;
 
                                 // Half of the eligible spots get decoration. Within those, 20% try
                                 // for a lamp, and a lamp must sit more than 4 columns from the
@@ -301,7 +300,7 @@ namespace JohnnyCarnage.Items.Game
 
                             if (x - 1 >= 0 &&
                                 room.World.GetTile(new Int2(x - 1, y)).Collision !=
-                                TileCollision.Platform)
+                                TileCollision.Impassable)
                             {
                                 borderData.Position = data.Position +
                                     new Vector3(-0.47f * room.World.TileSize.X, 0f, 0f);
@@ -322,7 +321,7 @@ namespace JohnnyCarnage.Items.Game
 
                             if (x + 1 < room.World.WorldSize.X &&
                                 room.World.GetTile(new Int2(x + 1, y)).Collision !=
-                                TileCollision.Platform)
+                                TileCollision.Impassable)
                             {
                                 borderData.Position = data.Position +
                                     new Vector3(0.47f * room.World.TileSize.X, 0f, 0f);
@@ -334,7 +333,7 @@ namespace JohnnyCarnage.Items.Game
 
                                 // Paint water areas.
                                 if (y > 0 && x < room.World.WorldSize.X - 1 && GameGlobals.PositionTile(room.GetPlayerStartPosition()).Y != y &&
-                                    room.World.GetTile(new Int2(x + 1, y - 1)).Collision != TileCollision.Empty)
+                                    room.World.GetTile(new Int2(x + 1, y - 1)).Collision != TileCollision.Passable)
                                 {
                                     bool on = true;
                                     bool ok = false;
@@ -345,9 +344,9 @@ namespace JohnnyCarnage.Items.Game
                                     // past the tile that ended the search.
                                     for (xx = x + 1; xx < room.World.WorldSize.X && !ok && on; xx++)
                                     {
-                                        ok = room.World.GetTile(new Int2(xx, y)).Collision == TileCollision.Platform;
+                                        ok = room.World.GetTile(new Int2(xx, y)).Collision == TileCollision.Impassable;
 
-                                        on = room.World.GetTile(new Int2(xx, y - 1)).Collision != TileCollision.Empty &&
+                                        on = room.World.GetTile(new Int2(xx, y - 1)).Collision != TileCollision.Passable &&
                                             ok == false;
                                     }
 
@@ -380,7 +379,7 @@ namespace JohnnyCarnage.Items.Game
 
                             break;
 
-                        case TileCollision.Spikes:
+                        case TileCollision.Platform:
                             borderData.Position = data.Position +
                                 new Vector3(0, 0.5f * room.World.TileSize.Y, 0f);
 
@@ -578,7 +577,7 @@ namespace JohnnyCarnage.Items.Game
                 
             if (hasMoney)
             {
-                if (obj.Definition.VendingType == VendingMachineType.Weapon)
+                if (obj.Definition.VendingType == VendingType.Weapon)
                 {
                     text = obj.Weapon.Name.Translate();
                 }

@@ -2,15 +2,12 @@ using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using JohnnyCarnage.Logic.Stage;
-using Quasar.Debug;
 using JohnnyCarnage.Logic.Stage.Definition;
 using Quasar.Meshes;
-using Quasar.Objects;
 using Quasar.Audios;
 using Quasar.Shaders;
 using Quasar.Textures;
 using Quasar.Global;
-using Quasar.ParticlesEmitters;
 using Quasar.Particles;
 
 namespace JohnnyCarnage.Items.Game

@@ -4,7 +4,6 @@ using JohnnyCarnage.Logic.Stage.Room;
 using Microsoft.Xna.Framework;
 using Quasar.Audios;
 using Quasar.Global;
-using Quasar.Graphics;
 using Quasar.Meshes;
 using Quasar.Textures;
 using System;
@@ -26,7 +25,7 @@ namespace JohnnyCarnage.Items.Game
         private int lastUses;
 
         public VendingMachineItem(Entity obj)
-            : base(obj)
+            : base(obj, ((VendingMachine)obj).Definition.VendingType == VendingType.Grenades ? 2 : 0)
         {
             machine = obj as VendingMachine;
 

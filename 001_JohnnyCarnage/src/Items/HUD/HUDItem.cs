@@ -2,7 +2,6 @@ using System.Linq;
 using System.Text;
 using Microsoft.Xna.Framework;
 using Quasar;
-using Quasar.Items;
 using JohnnyCarnage.Logic.Stage;
 using Quasar.Meshes;
 using Quasar.Textures;

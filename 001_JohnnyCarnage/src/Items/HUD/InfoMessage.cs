@@ -7,7 +7,6 @@ using Quasar;
 using Quasar.GameUtils.Template;
 using Quasar.Global;
 using Quasar.Global.Layout2D;
-using Quasar.Graphics.Material.Data;
 using Quasar.Language;
 using Quasar.Meshes.Text;
 

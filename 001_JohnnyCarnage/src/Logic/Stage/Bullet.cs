@@ -132,8 +132,8 @@ namespace JohnnyCarnage.Logic.Stage
             entityBody.OnBodyCollision += entityBody_OnBodyCollision;
             // Bullets collide only with enemy and player bodies; same-side hits are filtered in
             // the body collision handler.
-            entityBody.CollisionCategories = (Category)Sides.Bullets;
-            entityBody.CollideWith = (Category)(Sides.Enemies | Sides.Player);
+            entityBody.CollisionCategories = (Category)CollisionCategories.Bullets;
+            entityBody.CollideWith = (Category)(CollisionCategories.Enemies | CollisionCategories.Player);
         }
 
         bool hitWall;
@@ -245,7 +245,7 @@ namespace JohnnyCarnage.Logic.Stage
             Room.RemoveBullet(this);
         }
 
-        void entityBody_OnTileCollision(Body arg1, Tile arg2, TileSide arg3)
+        void entityBody_OnTileCollision(Body arg1, TilePhysics.Tile arg2, TileSide arg3)
         {
             if (hit)
                 return;

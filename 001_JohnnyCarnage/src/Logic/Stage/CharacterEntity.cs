@@ -1,7 +1,6 @@
 using Quasar.Global;
 using Microsoft.Xna.Framework;
 using Quasar.Render;
-using Quasar.Graphics;
 using TilePhysics;
 using Quasar.Meshes;
 using Quasar.Textures;

@@ -1,7 +1,6 @@
 using Quasar.Global;
 using Microsoft.Xna.Framework;
 using Quasar.Render;
-using Quasar.Graphics;
 using TilePhysics;
 using Quasar.Meshes;
 using Quasar.Textures;
@@ -181,7 +180,7 @@ namespace JohnnyCarnage.Logic.Stage
                 (!IsWaiting && characterEntity.Hit(definition.HitDamage, this, (characterEntity.Position - Position).VectorSetLength(45f)));
         }
 
-        private void entityBody_OnTileCollision(Body arg1, Tile arg2, TileSide arg3)
+        private void entityBody_OnTileCollision(Body arg1, TilePhysics.Tile arg2, TileSide arg3)
         {
             ruleSet.Collided(arg3);
         }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Quasar.Global.BasicTypes;
 using Quasar;
 using Quasar.Global;
 using Microsoft.Xna.Framework;
@@ -33,7 +32,7 @@ namespace JohnnyCarnage.Logic.Stage
 
         protected bool receiveImpulses = false;
 
-        private List<Tile> tempTileList = new List<Tile>();
+        private List<TilePhysics.Tile> tempTileList = new List<TilePhysics.Tile>();
         private float mass;
 
         protected float gravitySpeed;
@@ -116,7 +115,7 @@ namespace JohnnyCarnage.Logic.Stage
             get
             {
                 // Reuses one list to avoid allocating every frame.
-                entityBody.GetCollidingTiles(TileSide.Bottom, tempTileList);
+                entityBody.GetCollidingTiles(TileSide.Top, tempTileList);
 
                 if (tempTileList.Count == 0)
                 {
@@ -126,7 +125,7 @@ namespace JohnnyCarnage.Logic.Stage
 
                 // True only when every tile below is a platform; a mix of platform and solid tiles
                 // gives false.
-                foreach (Tile tile in tempTileList)
+                foreach (TilePhysics.Tile tile in tempTileList)
                 {
                     if (tile.Collision != TileCollision.Platform)
                     {

@@ -23,7 +23,7 @@ namespace JohnnyCarnage.Logic.Stage
         }
 
         #region accessors
-        public override Vector2 Position
+        public Vector2 Position
         {
             get { return owner.Position; }
         }
@@ -37,7 +37,7 @@ namespace JohnnyCarnage.Logic.Stage
         /// </summary>
         private void TestLos()
         {
-            hasLos = owner.Room.Terrain.SegmentIntersect(Position, Player.Position, false) == IntersectionType.NoIntersection;
+            hasLos = owner.Room.HasLineOfSight(GameGlobals.PositionTile(Position), GameGlobals.PositionTile(Player.Position), true);
         }
 
         public override string GetAnimationName()

@@ -1,19 +1,11 @@
 using System;
 using System.Linq;
 using Microsoft.Xna.Framework;
-using Quasar.Colliders;
-using Quasar.Utils;
-using Quasar.Executables.Actions;
-using Quasar.ExtendedActions.Movement;
 using JohnnyCarnage.Logic.Stage.Weapon;
 using Quasar;
-using Quasar.Elements.Projectiles;
-using Quasar.Interfaces;
 using Quasar.Input;
 using Microsoft.Xna.Framework.Input;
-using Quasar.Profiles;
 using Quasar.Global;
-using Quasar.Events;
 using JohnnyCarnage.Logic.Stage.Definition;
 using JohnnyCarnage.Logic.Stage.Room;
 
@@ -55,7 +47,7 @@ namespace JohnnyCarnage.Logic.Stage
         #region Normal Methods
 
         public Player(Stage stage, PlayerIndex playerIndex)
-            : base(null, Sides.Player, GameGlobals.PlayerSize)
+            : base(null, Sides.Player, GameGlobals.PlayerSize, GameGlobals.PlayerMass)
         {
             this.stage = stage;
 
@@ -92,8 +84,8 @@ namespace JohnnyCarnage.Logic.Stage
         {
             base.InitPhysics(world, radius);
             entityBody.OnTileCollision += new Action<TilePhysics.Body, TilePhysics.Tile, TilePhysics.TileSide>(entityBody_OnTileCollision);
-            entityBody.CollisionCategories = JCUtils.PlayerCategory;
-            entityBody.CollideWith = JCUtils.EnemyCategory | JCUtils.BlockCategory | JCUtils.TrapCategory;
+            entityBody.CollisionCategories = PhysicsConstants.PlayerCategory;
+            entityBody.CollideWith = PhysicsConstants.EnemyCategory | PhysicsConstants.BlockCategory | PhysicsConstants.DangerCategory;
         }
 
         void entityBody_OnTileCollision(TilePhysics.Body arg1, TilePhysics.Tile arg2, TilePhysics.TileSide tileSide)

@@ -1,9 +1,6 @@
 using TilePhysics;
 using Microsoft.Xna.Framework;
 using Quasar.Global;
-using Quasar.Global.Audio3D;
-using JohnnyCarnage.Logic.Stage.Collider;
-using Quasar.Material;
 using Quasar.GameUtils.Logic;
 using Quasar.Meshes;
 

@@ -4,13 +4,8 @@ using Microsoft.Xna.Framework;
 using Quasar.GameUtils.Template;
 using Quasar.Global;
 using Quasar.GameUtils.Player;
-using Microsoft.Xna.Framework.GamerServices;
-using Menus;
 using Quasar.GameUtils.Logic;
 using Quasar.Language;
-using Quasar.GameUtils.Logic.Player;
-using Quasar.Sfx;
-using Quasar.GameUtils.Sfx;
 using Microsoft.Xna.Framework.Input;
 
 namespace JohnnyCarnage.Logic.Stage

@@ -1,11 +1,9 @@
 using System;
 
+using Quasar;
 using Quasar.Elements;
-using Quasar.Graphics;
 using Quasar.GUI.Controls;
-using Quasar.Collision;
 using Quasar.Global;
-using Quasar.Graphics.Materials;
 using Microsoft.Xna.Framework;
 using LayoutData = Quasar.Global.Layout2D.LayoutData;
 using Quasar.GUI;

@@ -1,7 +1,6 @@
 using Quasar.GUI;
 using Quasar.Meshes.Text;
 using Quasar.Global;
-using Quasar.Physics;
 using Microsoft.Xna.Framework;
 using Quasar.GameUtils.Scores;
 using JohnnyCarnage.Scores;

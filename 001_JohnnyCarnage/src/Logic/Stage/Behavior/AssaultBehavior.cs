@@ -204,7 +204,7 @@ namespace JohnnyCarnage.Logic.Stage.Behavior
         {
             if (state == AssaultState.Jumping)
             {
-                if (side == TileSide.Floor)
+                if (side == TileSide.Top)
                 {
                     // continue to run
                     this.jumpEndTime = owner.Room.Stage.Timer.TotalTime;

@@ -345,7 +345,7 @@ namespace JohnnyCarnage.Logic.Stage.Behavior
         /// <param name="owner">The owner of the behavior.</param>
         /// <param name="room">The room the entity exists in.</param>
         /// <returns></returns>
-        public override Behavior CreateBehavior(JohnnyCarnage.Logic.Stage.Room.Enemy owner, JohnnyCarnage.Logic.Stage.Room.Room room)
+        public override Behavior CreateBehavior(JohnnyCarnage.Logic.Stage.Enemy owner, JohnnyCarnage.Logic.Stage.Room.Room room)
         {
             // Each enemy gets its own behaviour with its own timers and flags; the definition is
             // shared among them.

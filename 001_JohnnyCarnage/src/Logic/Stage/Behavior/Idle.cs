@@ -5,9 +5,6 @@ using JohnnyCarnage.Logic.Stage.Attack;
 using System.Xml.Linq;
 using Quasar.Global;
 using JohnnyCarnage.Logic.Stage.Room;
-using JohnnyCarnage.Logic.Scene;
-using JohnnyCarnage.Logic.Stage.Path;
-using JohnnyCarnage.Logic.Stage.Item;
 
 namespace JohnnyCarnage.Logic.Stage.Behavior
 {

@@ -14,7 +14,7 @@ namespace JohnnyCarnage.Logic.Stage.Behavior
         public override Behavior CreateBehavior(Enemy owner, Room.Room room)
         {
             Behavior behavior = this.behavior.CreateBehavior(owner, room);
-            return new LineOfSight(behavior, owner);
+            return new JohnnyCarnage.Logic.Stage.LineOfSight(behavior, owner);
         }
 
         /// <summary>

@@ -15,7 +15,7 @@ namespace JohnnyCarnage.Logic.Stage.Behavior
         private Entity owner;
         private TargetAngleBehaviorDefinition definition;
 
-        public TargetAngle(Behaviors.Behavior behavior, Entity owner, TargetAngleBehaviorDefinition definition)
+        public TargetAngle(Behavior behavior, Entity owner, TargetAngleBehaviorDefinition definition)
             :base(behavior)
         {
             this.definition = definition;
@@ -48,9 +48,9 @@ namespace JohnnyCarnage.Logic.Stage.Behavior
         private float maxAngle;
         private float maxAngleSin; public float MaxAngleSin { get { return maxAngleSin; } }
         
-        public override Behaviors.Behavior CreateBehavior(Enemy owner, Room.Room room)
+        public override Behavior CreateBehavior(Enemy owner, Room.Room room)
         {
-            Behaviors.Behavior b = behavior.CreateBehavior(owner, room);
+            Behavior b = behavior.CreateBehavior(owner, room);
             return new TargetAngle(b, owner, this);
         }
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Xml.Linq;
 using Quasar.Global;
-using Quasar.Meshes.Props;
 
 namespace JohnnyCarnage.Logic.Stage.Definition
 {

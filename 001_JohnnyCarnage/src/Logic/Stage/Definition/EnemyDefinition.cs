@@ -6,7 +6,6 @@ using Microsoft.Xna.Framework;
 using System.Xml.Linq;
 using Quasar.Global;
 using JohnnyCarnage.Logic.Stage.Definition;
-using Quasar.Physics;
 using JohnnyCarnage.Logic.Stage.Behavior;
 
 namespace JohnnyCarnage.Logic.Stage.Definition

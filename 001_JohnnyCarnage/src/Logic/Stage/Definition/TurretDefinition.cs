@@ -5,7 +5,6 @@ using System.Xml.Linq;
 using Quasar.Global;
 using JohnnyCarnage.Logic.Stage.Definition;
 using Quasar.Audios;
-using Quasar.Physics;
 
 namespace JohnnyCarnage.Logic.Stage.Definition
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Xml.Linq;
 using Quasar.Global;
 using Quasar.ContentPipeline;
-using Quasar.Global.GameMath;
 
 namespace JohnnyCarnage.Logic.Stage.Definition
 {

@@ -5,7 +5,6 @@ using JohnnyCarnage.Logic.Stage.Definition;
 using JohnnyCarnage.Logic.Stage.Room;
 using Microsoft.Xna.Framework;
 using Quasar.Global;
-using Quasar.Scripting;
 
 namespace JohnnyCarnage.Logic.Stage.Definition
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Quasar.Global;
 using Quasar.ContentPipeline;
 using System.Xml.Linq;
-using Quasar.Physics;
 
 namespace JohnnyCarnage.Logic.Stage.Definition
 {

@@ -1,7 +1,6 @@
 using Microsoft.Xna.Framework;
 using System;
 using System.Linq;
-using Quasar.Scenes.SpriteScenes;
 using Quasar.Global;
 using TilePhysics;
 

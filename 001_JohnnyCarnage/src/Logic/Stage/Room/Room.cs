@@ -4,7 +4,6 @@ using System.Linq;
 using Microsoft.Xna.Framework;
 using JohnnyCarnage.Logic.Stage.Definition;
 using Quasar.Global;
-using Quasar.Objects;
 using Quasar.GameUtils.Logic;
 using TilePhysics;
 using Microsoft.Xna.Framework.Graphics;

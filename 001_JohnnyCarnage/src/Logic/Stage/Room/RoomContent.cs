@@ -1,5 +1,3 @@
-using Quasar.Materials;
-using Quasar.Global.BasicTypes;
 using Quasar.Meshes;
 using Quasar.Textures;
 using Quasar.Global;

@@ -13,8 +13,6 @@ using Quasar.Global;
 using Quasar.Audios;
 using Quasar.Scenes;
 using TilePhysics;
-using Quasar.Physics;
-using JohnnyCarnage.Logic.Stage.HUD;
 
 namespace JohnnyCarnage.Logic.Stage.Room
 {

@@ -39,10 +39,10 @@ namespace JohnnyCarnage.Logic.Stage.Room
 					worldTile.Collision = TileCollision.Platform;
 					break;
 				case TileTypes.Block:
-					worldTile.Collision = TileCollision.Dense;
+					worldTile.Collision = TileCollision.Impassable;
 					break;
 				case TileTypes.Empty:
-					worldTile.Collision = TileCollision.Empty;
+					worldTile.Collision = TileCollision.Passable;
 					break;
 			}
 		}

@@ -1,0 +1,30 @@
+// Stand-in for the engine's Quasar.GameUtils.Logic.Mode persistent data: what lasts for a whole
+// game; each round gets new game data from it.
+namespace Quasar.GameUtils.Logic.Mode
+{
+    public abstract class PersistentGameData
+    {
+        private readonly GameSetup setup;
+
+        protected PersistentGameData(GameSetup setup)
+        {
+            this.setup = setup;
+        }
+
+        internal GameSetup Setup
+        {
+            get { return setup; }
+        }
+
+        /// <summary>Makes the game data of the next round (called by GameManager.PrepareNextRound).</summary>
+        protected internal abstract GameData DoPrepareNextRound();
+    }
+
+    public abstract class SimplePersistentGameData<TSetup> : PersistentGameData where TSetup : GameSetup
+    {
+        protected SimplePersistentGameData(TSetup setup)
+            : base(setup)
+        {
+        }
+    }
+}

@@ -1,0 +1,28 @@
+// Stand-in for the engine's Quasar.GameUtils.Scores: the score base, periods and search modes.
+namespace Quasar.GameUtils.Scores
+{
+    public class Highscore
+    {
+        private static readonly bool reverseOrder = false;
+
+        /// <summary>False: a higher score ranks first.</summary>
+        public static bool ReverseOrder
+        {
+            get { return reverseOrder; }
+        }
+    }
+
+    /// <summary>The span of time a score list covers: the last day, or ever.</summary>
+    public enum ScorePeriod
+    {
+        Daily,
+        Alltime,
+    }
+
+    /// <summary>Which scores a list shows: everybody's, or only those of the player asking.</summary>
+    public enum SearchMode
+    {
+        All,
+        Mine,
+    }
+}

@@ -1,0 +1,28 @@
+// Stand-in for the engine's Quasar.GameUtils.Sections.GUISection: a menu section whose scene is
+// its layout's (LayoutScene), which runs the layout each frame and holds its elements.
+using Quasar.GUI;
+using Quasar.Scenes;
+
+namespace Quasar.GameUtils.Sections
+{
+    public class GUISection : GameSection
+    {
+        private readonly Layout layout;
+
+        public GUISection(int id, Layout layout)
+            : base(id)
+        {
+            this.layout = layout;
+        }
+
+        public Layout Layout
+        {
+            get { return layout; }
+        }
+
+        protected override void initScenes()
+        {
+            AddScene(new LayoutScene(layout), true);
+        }
+    }
+}

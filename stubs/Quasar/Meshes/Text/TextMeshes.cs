@@ -1,0 +1,159 @@
+// Stand-in for the engine's text meshes in Quasar.Meshes.Text. They keep their text (set whole
+// through Text or written through StringBuilder) and their draw values; the console host prints
+// the texts of the visible ones.
+using System.Text;
+using Microsoft.Xna.Framework;
+using Quasar.Global.Layout2D;
+
+namespace Quasar.Meshes.Text
+{
+    public enum HorizontalAlignment
+    {
+        Left,
+        Center,
+        Right
+    }
+
+    public enum VerticalAlignment
+    {
+        Top,
+        Middle,
+        Center
+    }
+
+    public class TextDrawProperties
+    {
+        public TextDrawProperties()
+            : this(1.0f, Vector2.Zero, HorizontalAlignment.Left)
+        {
+        }
+
+        public TextDrawProperties(HorizontalAlignment alignment)
+            : this(1.0f, Vector2.Zero, alignment)
+        {
+        }
+
+        public TextDrawProperties(float scale, HorizontalAlignment alignment)
+            : this(scale, Vector2.Zero, alignment)
+        {
+        }
+
+        public TextDrawProperties(float scale, Vector2 offset, HorizontalAlignment alignment)
+        {
+            Scale = scale;
+            Offset = offset;
+            HorizontalAlignment = alignment;
+        }
+
+        public float Scale { get; private set; }
+        public Vector2 Offset { get; private set; }
+        public HorizontalAlignment HorizontalAlignment { get; private set; }
+    }
+
+    public class TextBoxDrawProperties
+    {
+        public TextBoxDrawProperties(HorizontalAlignment horizontalAlignment, LayoutData layout, float scale, VerticalAlignment verticalAlignment)
+            : this(horizontalAlignment, layout.Size, scale, verticalAlignment, layout.Position)
+        {
+        }
+
+        public TextBoxDrawProperties(HorizontalAlignment horizontalAlignment, Vector2 size, float scale, VerticalAlignment verticalAlignment, Vector2 offset)
+        {
+            HorizontalAlignment = horizontalAlignment;
+            Size = size;
+            Scale = scale;
+            VerticalAlignment = verticalAlignment;
+            Offset = offset;
+        }
+
+        public HorizontalAlignment HorizontalAlignment { get; private set; }
+        public VerticalAlignment VerticalAlignment { get; private set; }
+        public Vector2 Size { get; private set; }
+        public Vector2 Offset { get; private set; }
+        public float Scale { get; private set; }
+    }
+
+    public class TextMesh : Mesh
+    {
+        private readonly StringBuilder builder = new StringBuilder();
+
+        public TextMesh(BitmapFont font, TextDrawProperties properties, int maxLength)
+            : this(font, properties, maxLength, false)
+        {
+        }
+
+        public TextMesh(BitmapFont font, TextDrawProperties properties, int maxLength, bool dynamicText)
+        {
+            Font = font;
+            Properties = properties;
+            MaxLength = maxLength;
+            DynamicText = dynamicText;
+            Offset = properties.Offset;
+            Scale = properties.Scale;
+        }
+
+        public BitmapFont Font { get; private set; }
+        public TextDrawProperties Properties { get; private set; }
+        public int MaxLength { get; private set; }
+        public bool DynamicText { get; private set; }
+        public Vector2 Offset { get; set; }
+        public float Scale { get; set; }
+
+        /// <summary>The text shown, including what was written through StringBuilder.</summary>
+        public string Text
+        {
+            get { return builder.ToString(); }
+            set
+            {
+                builder.Length = 0;
+                builder.Append(value);
+            }
+        }
+
+        public StringBuilder StringBuilder
+        {
+            get { return builder; }
+        }
+    }
+
+    public class TextBoxMesh : Mesh
+    {
+        private readonly StringBuilder builder = new StringBuilder();
+
+        public TextBoxMesh(BitmapFont font, TextBoxDrawProperties properties, int maxLength)
+            : this(font, properties, maxLength, false)
+        {
+        }
+
+        public TextBoxMesh(BitmapFont font, TextBoxDrawProperties properties, int maxLength, bool dynamicText)
+        {
+            Font = font;
+            Properties = properties;
+            MaxLength = maxLength;
+            DynamicText = dynamicText;
+            LineSpacing = 1.0f;
+        }
+
+        public BitmapFont Font { get; private set; }
+        public TextBoxDrawProperties Properties { get; private set; }
+        public int MaxLength { get; private set; }
+        public bool DynamicText { get; private set; }
+        public float LineSpacing { get; set; }
+
+        /// <summary>The text shown, including what was written through StringBuilder.</summary>
+        public string Text
+        {
+            get { return builder.ToString(); }
+            set
+            {
+                builder.Length = 0;
+                builder.Append(value);
+            }
+        }
+
+        public StringBuilder StringBuilder
+        {
+            get { return builder; }
+        }
+    }
+}
