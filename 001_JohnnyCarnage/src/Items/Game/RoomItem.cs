@@ -449,20 +449,6 @@ namespace JohnnyCarnage.Items.Game
             jetpackEmitter = jetpackParticles.getEmitter("Emitter");
             jetpackEmitter.Enabled = false;
 
-            // Content and enemies already in the room are replayed through the spawn handlers.
-            // This runs before the event subscriptions below, so nothing is added twice. It also
-            // runs before appearParticles is loaded, so those handlers must not rely on it being
-            // set yet.
-            foreach (Entity ent in obj.Content)
-            {
-                room_OnNewContent(ent);
-            }
-
-            foreach (Enemy enemy in room.Enemies)
-            {
-                room_OnEnemySpawn(enemy);
-            }
-
             explosionParticles = ParticleSystem.Load("Explosion");
             addChild(explosionParticles);
             explosionParticles.Timer = room.Stage.Timer;
@@ -511,6 +497,19 @@ namespace JohnnyCarnage.Items.Game
             clockSound.Loop = true;
             clockSound.Volume = 0;
             clockSound.Start();
+
+            // Content and enemies already in the room are replayed through the spawn handlers.
+            // This runs before the event subscriptions below, so nothing is added twice, and after
+            // the particles and sounds those handlers use are loaded.
+            foreach (Entity ent in obj.Content)
+            {
+                room_OnNewContent(ent);
+            }
+
+            foreach (Enemy enemy in room.Enemies)
+            {
+                room_OnEnemySpawn(enemy);
+            }
 
             room.OnContentRemove += new Action<Entity>(room_OnContentRemove);
             room.OnNewContent += new Action<Entity>(room_OnNewContent);
