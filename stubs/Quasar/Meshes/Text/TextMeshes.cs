@@ -73,31 +73,21 @@ namespace Quasar.Meshes.Text
         public float Scale { get; private set; }
     }
 
-    public class TextMesh : Mesh
+    /// <summary>What both text meshes share: the font, the length asked for and the text.</summary>
+    public abstract class TextMeshBase : Mesh
     {
         private readonly StringBuilder builder = new StringBuilder();
 
-        public TextMesh(BitmapFont font, TextDrawProperties properties, int maxLength)
-            : this(font, properties, maxLength, false)
-        {
-        }
-
-        public TextMesh(BitmapFont font, TextDrawProperties properties, int maxLength, bool dynamicText)
+        protected TextMeshBase(BitmapFont font, int maxLength, bool dynamicText)
         {
             Font = font;
-            Properties = properties;
             MaxLength = maxLength;
             DynamicText = dynamicText;
-            Offset = properties.Offset;
-            Scale = properties.Scale;
         }
 
         public BitmapFont Font { get; private set; }
-        public TextDrawProperties Properties { get; private set; }
         public int MaxLength { get; private set; }
         public bool DynamicText { get; private set; }
-        public Vector2 Offset { get; set; }
-        public float Scale { get; set; }
 
         /// <summary>The text shown, including what was written through StringBuilder.</summary>
         public string Text
@@ -116,44 +106,41 @@ namespace Quasar.Meshes.Text
         }
     }
 
-    public class TextBoxMesh : Mesh
+    public class TextMesh : TextMeshBase
     {
-        private readonly StringBuilder builder = new StringBuilder();
+        public TextMesh(BitmapFont font, TextDrawProperties properties, int maxLength)
+            : this(font, properties, maxLength, false)
+        {
+        }
 
+        public TextMesh(BitmapFont font, TextDrawProperties properties, int maxLength, bool dynamicText)
+            : base(font, maxLength, dynamicText)
+        {
+            Properties = properties;
+            Offset = properties.Offset;
+            Scale = properties.Scale;
+        }
+
+        public TextDrawProperties Properties { get; private set; }
+        public Vector2 Offset { get; set; }
+        public float Scale { get; set; }
+    }
+
+    public class TextBoxMesh : TextMeshBase
+    {
         public TextBoxMesh(BitmapFont font, TextBoxDrawProperties properties, int maxLength)
             : this(font, properties, maxLength, false)
         {
         }
 
         public TextBoxMesh(BitmapFont font, TextBoxDrawProperties properties, int maxLength, bool dynamicText)
+            : base(font, maxLength, dynamicText)
         {
-            Font = font;
             Properties = properties;
-            MaxLength = maxLength;
-            DynamicText = dynamicText;
             LineSpacing = 1.0f;
         }
 
-        public BitmapFont Font { get; private set; }
         public TextBoxDrawProperties Properties { get; private set; }
-        public int MaxLength { get; private set; }
-        public bool DynamicText { get; private set; }
         public float LineSpacing { get; set; }
-
-        /// <summary>The text shown, including what was written through StringBuilder.</summary>
-        public string Text
-        {
-            get { return builder.ToString(); }
-            set
-            {
-                builder.Length = 0;
-                builder.Append(value);
-            }
-        }
-
-        public StringBuilder StringBuilder
-        {
-            get { return builder; }
-        }
     }
 }
