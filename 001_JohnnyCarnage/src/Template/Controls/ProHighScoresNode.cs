@@ -153,6 +153,27 @@ namespace JohnnyCarnage.Template.Controls
             this.selector = selector;
         }
 
+        protected override void DoUpdate()
+        {
+            // Each row shows the score at its place on the selector's page; rows past it are blank.
+            filterText.Text = selector.SearchMode.ToString();
+            periodText.Text = selector.Period.ToString();
+            for (int i = 0; i < entries.Count; ++i)
+            {
+                ProHighScoreEntry entry = entries[i];
+                entry.pos.Text = entry.gamertag.Text = entry.score.Text = entry.level.Text = entry.girls.Text = entry.kills.Text = "";
+                if (i >= selector.Scores.Count)
+                    continue;
+                GameHighscore ghs = selector.Scores[i];
+                entry.pos.StringBuilder.AppendNumber(selector.FirstPosition + i + 1);
+                entry.gamertag.Text = ghs.Gamer;
+                entry.score.StringBuilder.AppendNumber(ghs.Score, AppendNumberOptions.AddSeparators);
+                entry.level.StringBuilder.AppendNumber(ghs.Level);
+                entry.girls.StringBuilder.AppendNumber(ghs.Girls);
+                entry.kills.StringBuilder.AppendNumber(ghs.Kills);
+            }
+        }
+
         public override void Dispose()
         {
             base.Dispose();

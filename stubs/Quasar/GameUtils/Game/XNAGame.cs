@@ -5,7 +5,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Text;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
@@ -59,7 +58,7 @@ namespace Quasar.GameUtils.Game
             string line;
             while (!game.IsFinished && (line = Console.In.ReadLine()) != null)
             {
-                if (RunCommand(line.Trim()))
+                if (RunCommand(line.Trim()) && !game.IsFinished)
                     Print();
             }
 
@@ -176,8 +175,11 @@ namespace Quasar.GameUtils.Game
                         text = ((TextMesh)mesh).Text;
                     else if (mesh is TextBoxMesh)
                         text = ((TextBoxMesh)mesh).Text;
-                    if (!string.IsNullOrWhiteSpace(text))
-                        texts.Append(text.Trim().Replace("\r", "").Replace("\n", " / ")).Append('\n');
+                    if (text == null)
+                        continue;
+                    string[] lines = text.Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
+                    if (lines.Length > 0)
+                        texts.Append(string.Join(" / ", lines)).Append('\n');
                 }
             }
             foreach (Element child in element.Children)

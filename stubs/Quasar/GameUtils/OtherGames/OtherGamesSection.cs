@@ -1,6 +1,7 @@
 // Stand-in for the engine's Quasar.GameUtils.OtherGames.OtherGamesSection: the engine's screen
-// about the maker's other games, a plain GUI section with its title, the game it names and a way
-// back (B) to the section that opened it. It is drawn through the render pass it is given.
+// about the maker's other games, a plain GUI section with its title and a way back (B) to the
+// section that opened it (no art is shipped, so the game it names is not shown). It is drawn
+// through the render pass it is given.
 using Microsoft.Xna.Framework;
 using Quasar.GameUtils.Game;
 using Quasar.GameUtils.Sections;
