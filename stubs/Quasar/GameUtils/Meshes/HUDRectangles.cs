@@ -25,20 +25,16 @@ namespace Quasar.GameUtils.Meshes
     }
 
     /// <summary>A lighter inner panel, drawn over a HUDRectangle.</summary>
-    public class HUDDetailRectangle : Mesh
+    public class HUDDetailRectangle : HUDRectangle
     {
         public HUDDetailRectangle(Vector2 size)
+            : base(size)
         {
-            Size = size;
         }
 
         public HUDDetailRectangle(LayoutData layout)
+            : base(layout)
         {
-            Size = layout.Size;
-            Offset = layout.Position;
         }
-
-        public Vector2 Size { get; private set; }
-        public Vector2 Offset { get; set; }
     }
 }
