@@ -170,14 +170,10 @@ namespace Quasar.GameUtils.Game
             {
                 foreach (Mesh mesh in item.Meshes)
                 {
-                    string text = null;
-                    if (mesh is TextMesh)
-                        text = ((TextMesh)mesh).Text;
-                    else if (mesh is TextBoxMesh)
-                        text = ((TextBoxMesh)mesh).Text;
-                    if (text == null)
+                    TextMeshBase textMesh = mesh as TextMeshBase;
+                    if (textMesh == null)
                         continue;
-                    string[] lines = text.Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
+                    string[] lines = textMesh.Text.Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
                     if (lines.Length > 0)
                         texts.Append(string.Join(" / ", lines)).Append('\n');
                 }
