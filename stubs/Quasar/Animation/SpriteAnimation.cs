@@ -1,5 +1,5 @@
 // Stand-in for the engine's Quasar.Animation: sprite animation sets and the items that show them.
-// No sheet is read and no frame is drawn; an item keeps the animation it was told to play.
+// No sheet is read and no frame is drawn.
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Quasar.Global;
@@ -9,14 +9,11 @@ namespace Quasar.Animation
 {
     public class SpriteAnimationSet
     {
-        private static readonly AssetDictionary<SpriteAnimationSet> sets = new AssetDictionary<SpriteAnimationSet>(name => new SpriteAnimationSet(name));
+        private static readonly AssetDictionary<SpriteAnimationSet> sets = new AssetDictionary<SpriteAnimationSet>(name => new SpriteAnimationSet());
 
-        private SpriteAnimationSet(string name)
+        private SpriteAnimationSet()
         {
-            Name = name;
         }
-
-        public string Name { get; private set; }
 
         /// <summary>The set of the given name: a blank placeholder, made on first request.</summary>
         public static SpriteAnimationSet Load(string name)
@@ -31,14 +28,9 @@ namespace Quasar.Animation
 
         public SpriteAnimationItem(SpriteAnimationSet set, Texture2D texture, Vector2 size)
         {
-            AnimationSet = set;
             mesh = new Sized2DRectangleMesh(size, texture);
             addMesh(mesh);
         }
-
-        public SpriteAnimationSet AnimationSet { get; private set; }
-
-        public string CurrentAnimation { get; private set; }
 
         public Mesh Mesh
         {
@@ -54,7 +46,6 @@ namespace Quasar.Animation
 
         public void startAnimation(string name)
         {
-            CurrentAnimation = name;
         }
     }
 }

@@ -27,7 +27,6 @@ namespace Quasar
                 }
                 return value;
             }
-            set { base[name] = value; }
         }
 
         /// <summary>A blank instance of a device-bound type (texture, sound) that no device ever sees.</summary>

@@ -1,7 +1,6 @@
-// Stand-in for the engine's Quasar.Audios: every sound is silent. The objects keep the values
+// Stand-in for the engine's Quasar.Audios: every sound is silent. The objects keep the settings
 // they are given; SoundEffects hands out blank placeholders by name.
 using System;
-using System.Collections.Generic;
 using Microsoft.Xna.Framework.Audio;
 
 namespace Quasar.Audios
@@ -32,12 +31,9 @@ namespace Quasar.Audios
     {
         public SimpleAudio(SoundEffect sound)
         {
-            Sound = sound;
             Volume = 1.0f;
-            Speed = 1.0f;
         }
 
-        public SoundEffect Sound { get; private set; }
         public bool Loop { get; set; }
         public float Pan { get; set; }
         public float Speed { get; set; }
@@ -56,14 +52,8 @@ namespace Quasar.Audios
     {
         public PooledAudio(SoundEffect sound, int poolSize)
         {
-            Sound = sound;
-            PoolSize = poolSize;
-            Volume = 1.0f;
-            Speed = 1.0f;
         }
 
-        public SoundEffect Sound { get; private set; }
-        public int PoolSize { get; private set; }
         public float Pan { get; set; }
         public float Speed { get; set; }
         public float Volume { get; set; }
@@ -79,17 +69,8 @@ namespace Quasar.Audios
 
     public class GroupedAudio : IDisposable
     {
-        private readonly List<SoundEffect> sounds = new List<SoundEffect>();
-
         public GroupedAudio(SoundEffect sound)
         {
-            sounds.Add(sound);
-            Speed = 1.0f;
-        }
-
-        public IList<SoundEffect> Sounds
-        {
-            get { return sounds; }
         }
 
         public float Pan { get; set; }
@@ -97,7 +78,6 @@ namespace Quasar.Audios
 
         public void AddAudio(SoundEffect sound)
         {
-            sounds.Add(sound);
         }
 
         public void Start()

@@ -177,17 +177,9 @@ namespace Quasar.GUI
             if (InputManager.MenuPressed(Buttons.B, out who))
             {
                 Template.PlayCancel();
-                if (group == null || !group.Cancel(who))
-                    Cancel(who);
+                if ((group == null || !group.Cancel(who)) && OnCancel != null)
+                    OnCancel(this, who);
             }
-        }
-
-        private void Cancel(PlayerIndex who)
-        {
-            if (OnCancel == null)
-                return;
-            foreach (Func<Layout, PlayerIndex, bool> handler in OnCancel.GetInvocationList())
-                handler(this, who);
         }
 
         private void UpdateDialog(Dialog dialog)

@@ -10,14 +10,7 @@ namespace Quasar.Global
 {
     public static class GameMath
     {
-        private static Random random = CreateRandom();
-
-        private static Random CreateRandom()
-        {
-            int seed;
-            string text = Environment.GetEnvironmentVariable("QUASAR_SEED");
-            return text != null && int.TryParse(text, out seed) ? new Random(seed) : new Random();
-        }
+        private static Random random = new Random();
 
         public static Random Random
         {

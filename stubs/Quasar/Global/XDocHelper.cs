@@ -68,8 +68,7 @@ namespace Quasar.Global
         {
             if (!HasAttribute(xe, name))
                 return defaultValue;
-            float[] values = ParseNumbers(xe, name, 1, "a number");
-            return values[0];
+            return ParseNumbers(xe, name, 1, "a number")[0];
         }
 
         public static Vector2 ParseVector2Attribute(this XElement xe, string name)

@@ -12,17 +12,16 @@ namespace Quasar.Input
             Axial
         }
 
-        /// <summary>Stick values under DeadZone read 0, values from Saturation on read 1.</summary>
+        /// <summary>Per axis (Axial, the only type): stick values under DeadZone read 0, values from
+        /// Saturation on read 1.</summary>
         public class DeadZoneSetting
         {
             public DeadZoneSetting(DeadZoneTypes type, float saturation, float deadZone)
             {
-                Type = type;
                 Saturation = saturation;
                 DeadZone = deadZone;
             }
 
-            internal DeadZoneTypes Type { get; private set; }
             internal float Saturation { get; private set; }
             internal float DeadZone { get; private set; }
 

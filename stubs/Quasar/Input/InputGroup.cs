@@ -110,10 +110,9 @@ namespace Quasar.Input
             return GetInputState<ButtonInputState>(id).Pressed;
         }
 
-        internal void Update(PlayerIndex player)
+        /// <summary>Computes the player's lists from the pad's buttons held now and in the frame before.</summary>
+        internal void Update(PlayerIndex player, Buttons now, Buttons before)
         {
-            Buttons now = InputManager.HeldButtons(player, false);
-            Buttons before = InputManager.HeldButtons(player, true);
             foreach (InputList list in lists.Values)
             {
                 if (list.Player != player)

@@ -60,25 +60,10 @@ namespace Quasar.Input
             instance.UpdateGroups(player);
         }
 
-        internal static bool IsHeld(PlayerIndex player, Buttons button)
-        {
-            return (held[(int)player] & button) != 0;
-        }
-
-        internal static bool WasHeld(PlayerIndex player, Buttons button)
-        {
-            return (previous[(int)player] & button) != 0;
-        }
-
         /// <summary>Held in this frame and not in the one before.</summary>
         internal static bool IsPressed(PlayerIndex player, Buttons button)
         {
-            return IsHeld(player, button) && !WasHeld(player, button);
-        }
-
-        internal static Buttons HeldButtons(PlayerIndex player, bool previousFrame)
-        {
-            return previousFrame ? previous[(int)player] : held[(int)player];
+            return (held[(int)player] & button) != 0 && (previous[(int)player] & button) == 0;
         }
 
         /// <summary>Whether a player who may work the menus pressed the button, and who.</summary>
@@ -102,7 +87,7 @@ namespace Quasar.Input
             return false;
         }
 
-        internal static Buttons GetMenuButton(MenuInputCodes code)
+        private static Buttons GetMenuButton(MenuInputCodes code)
         {
             switch (code)
             {
@@ -184,7 +169,7 @@ namespace Quasar.Input
             {
                 InputGroup group;
                 if (groups[i].TryGetTarget(out group))
-                    group.Update(player);
+                    group.Update(player, held[(int)player], previous[(int)player]);
                 else
                     groups.RemoveAt(i);
             }

@@ -42,18 +42,12 @@ namespace Quasar.Input
         }
     }
 
-    public class GamepadTriggerButtonInput : InputSource
+    /// <summary>A trigger, read as the pad button it comes as.</summary>
+    public class GamepadTriggerButtonInput : GamepadButtonInput
     {
-        private readonly Buttons button;
-
         public GamepadTriggerButtonInput(Trigger trigger)
+            : base(trigger == Trigger.Left ? Buttons.LeftTrigger : Buttons.RightTrigger)
         {
-            button = trigger == Trigger.Left ? Buttons.LeftTrigger : Buttons.RightTrigger;
-        }
-
-        internal override Vector2 Read(Buttons pad, KeyboardState keyboard)
-        {
-            return (pad & button) != 0 ? Vector2.UnitX : Vector2.Zero;
         }
     }
 

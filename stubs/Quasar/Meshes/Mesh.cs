@@ -11,10 +11,6 @@ namespace Quasar.Meshes
     {
         private readonly List<Material> materialList = new List<Material>();
 
-        public Mesh()
-        {
-        }
-
         public List<Material> Materials
         {
             get { return materialList; }

@@ -1,6 +1,5 @@
 // Stand-in for the engine's rectangle meshes in Quasar.Meshes: textured rectangles and lists of
-// them. They keep their size, place and tile; nothing is drawn.
-using System.Collections.Generic;
+// them. They keep their size and place; nothing is drawn.
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Quasar.Global.Layout2D;
@@ -19,7 +18,6 @@ namespace Quasar.Meshes
             Size = size;
             Offset = offset;
             Texture = texture;
-            SetTile(0, 1, 1);
         }
 
         public Sized2DRectangleMesh(LayoutData layout, Texture2D texture)
@@ -32,7 +30,6 @@ namespace Quasar.Meshes
         {
             Size = size;
             Diffuse = color;
-            SetTile(0, 1, 1);
         }
 
         public Vector2 Size { get; set; }
@@ -42,22 +39,14 @@ namespace Quasar.Meshes
         public bool FlipX { get; set; }
         public bool FlipY { get; set; }
 
-        public int Tile { get; private set; }
-        public int TileColumns { get; private set; }
-        public int TileRows { get; private set; }
-
         /// <summary>Shows the given tile of a texture cut into columns by rows tiles.</summary>
         public void SetTile(int tile, int columns, int rows)
         {
-            Tile = tile;
-            TileColumns = columns;
-            TileRows = rows;
         }
 
         /// <summary>Shows the given tile of a texture cut into tiles as many down as across.</summary>
         public void SetTile(int tile, int columns)
         {
-            SetTile(tile, columns, columns);
         }
     }
 
@@ -68,39 +57,23 @@ namespace Quasar.Meshes
             public Vector3 Position;
             public Vector2 Size;
             public float Rotation;
-            public int Tile;
-            public int TileColumns;
-            public int TileRows;
 
             public void SetTile(int tile, int columns, int rows)
             {
-                Tile = tile;
-                TileColumns = columns;
-                TileRows = rows;
             }
         }
 
-        private readonly List<RectangleData> rectangles;
-
         public RectangleListMesh(int capacity)
         {
-            rectangles = new List<RectangleData>(capacity);
         }
 
         public RectangleListMesh(int capacity, Texture2D texture)
-            : this(capacity)
         {
             Texture = texture;
         }
 
-        public IList<RectangleData> Rectangles
-        {
-            get { return rectangles; }
-        }
-
         public void AddRectangle(ref RectangleData data)
         {
-            rectangles.Add(data);
         }
 
         /// <summary>Marks the added rectangles ready; with no device there is nothing to upload.</summary>

@@ -35,19 +35,15 @@ namespace Quasar.Particles
         private readonly List<ParticleEmitter> emitters = new List<ParticleEmitter>();
         private readonly Mesh mesh = new Mesh();
 
-        private ParticleSystem(string name)
+        private ParticleSystem()
         {
-            Name = name;
-            EnableEmitters = true;
         }
 
-        /// <summary>A new placeholder system of the given name (each caller places its own in the scene).</summary>
+        /// <summary>A new placeholder system for the given name (each caller places its own in the scene).</summary>
         public static ParticleSystem Load(string name)
         {
-            return new ParticleSystem(name);
+            return new ParticleSystem();
         }
-
-        public string Name { get; private set; }
 
         public Mesh Mesh
         {
@@ -57,11 +53,6 @@ namespace Quasar.Particles
         public Timer Timer { get; set; }
 
         public bool EnableEmitters { get; set; }
-
-        public IList<ParticleEmitter> Emitters
-        {
-            get { return emitters; }
-        }
 
         public void Burst()
         {

@@ -23,7 +23,6 @@ namespace Quasar
         }
 
         public Priority RenderPriority { get; set; }
-        public bool ForcedAlpha { get; private set; }
         public float AlphaTest { get; set; }
         public Vector3 Diffuse { get; set; }
         public Vector4 DiffuseWithAlpha { get; set; }
@@ -35,7 +34,6 @@ namespace Quasar
 
         public void SetForcedAlpha(bool forced)
         {
-            ForcedAlpha = forced;
         }
 
         public void SetTexture(int index, Texture texture)

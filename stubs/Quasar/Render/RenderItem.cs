@@ -13,7 +13,6 @@ namespace Quasar
 
         public RenderItem()
         {
-            Diffuse = Vector3.One;
             Alpha = 1.0f;
         }
 

@@ -1,7 +1,5 @@
-// Stand-in for the engine's Quasar.Render: render passes and processes. They keep their scenes
-// and settings; no device exists, so there is no render target (it stays null) and nothing is
-// drawn.
-using System.Collections.Generic;
+// Stand-in for the engine's Quasar.Render: render passes and processes. They keep their settings;
+// no device exists, so there is no render target (it stays null) and nothing is drawn.
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Quasar.Render.Sorters;
@@ -10,16 +8,11 @@ namespace Quasar.Render
 {
     public class RenderPass2D
     {
-        private readonly List<Scene> sources = new List<Scene>();
-        private readonly List<Sorter> sorters = new List<Sorter>();
-
         /// <param name="renderToTarget">Whether the pass draws into its own render target rather than the screen.</param>
         public RenderPass2D(bool renderToTarget)
         {
-            RenderToTarget = renderToTarget;
         }
 
-        public bool RenderToTarget { get; private set; }
         public Color BackgroundColor { get; set; }
         public bool MustClearColor { get; set; }
         public bool MustClearDepth { get; set; }
@@ -30,11 +23,6 @@ namespace Quasar.Render
             get { return null; }
         }
 
-        public IList<Scene> Sources
-        {
-            get { return sources; }
-        }
-
         /// <summary>Always null: a render target cannot be made without a device.</summary>
         public static RenderTarget2D CreateRenderTarget()
         {
@@ -43,19 +31,14 @@ namespace Quasar.Render
 
         public void addSource(Scene scene)
         {
-            addSource(scene, null);
         }
 
         public void addSource(Scene scene, Sorter sorter)
         {
-            sources.Add(scene);
-            sorters.Add(sorter);
         }
 
         public void Clear()
         {
-            sources.Clear();
-            sorters.Clear();
         }
     }
 

@@ -1,5 +1,5 @@
 // Stand-in for the engine's Quasar.Scenes.PostprocessScene: a full-screen pass over a picture
-// through a shader. It keeps the picture, shader and material values; nothing is drawn.
+// through a shader. It keeps the picture in its material; nothing is drawn.
 using Microsoft.Xna.Framework.Graphics;
 using Quasar.Shaders;
 
@@ -11,14 +11,10 @@ namespace Quasar.Scenes
         {
             public PostProcessData(Texture2D texture, Shader shader)
             {
-                Texture = texture;
-                Shader = shader;
                 Material = new Material();
                 Material.SetTexture(0, texture);
             }
 
-            public Texture2D Texture { get; private set; }
-            public Shader Shader { get; private set; }
             public Material Material { get; private set; }
         }
 

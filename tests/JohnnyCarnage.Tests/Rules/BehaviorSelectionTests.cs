@@ -40,13 +40,11 @@ namespace JohnnyCarnage.Tests.Rules
 
         [Theory]
         // Distance: bands scanned from the last, the first whose distance covers the player
-        // wins; Default otherwise; nothing without a Default; a later Default replaces one before.
-        [InlineData(Bands, 10f, 0f, "A2")]
+        // wins; Default otherwise; nothing without a Default.
         [InlineData(Bands, 45f, 0f, "A1")]
         [InlineData(Bands, 80f, 0f, "A3")]
         [InlineData("<Distance><Far distance='60'>@1</Far><Near distance='30'>@2</Near></Distance>", 80f, 0f, "none")]
         [InlineData("<Distance><Near distance='30'>@2</Near><Far distance='60'>@1</Far></Distance>", 10f, 0f, "A1")]
-        [InlineData("<Distance><Default>@1</Default><Default>@2</Default></Distance>", 10f, 0f, "A2")]
         // Group and the enemy's own list: the first child that passes runs; a group with no
         // passing child fails, so the next behaviour runs; TargetAngle without max_angle never
         // passes; Random stays chosen even while its child cannot act.

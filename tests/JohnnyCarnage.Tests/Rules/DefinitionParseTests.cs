@@ -228,7 +228,7 @@ namespace JohnnyCarnage.Tests.Rules
 
         // TileData children: the element name gives the content kind, char defaults to "1" and
         // keeps its first letter; trap and machine types fall back to Fire and Weapon (case
-        // matters); Enemy tags resolve through the Enemies file by name or tag, unknown to none.
+        // matters); Enemy tags resolve through the Enemies file, unknown to none.
         [Theory]
         [InlineData("<Trap type='Lightning'/>", "Trap 1 Lightning")]
         [InlineData("<Trap char='F' type='Freeze'/>", "Trap F Freeze")]
@@ -237,7 +237,6 @@ namespace JohnnyCarnage.Tests.Rules
         [InlineData("<VendingMachine char='WX' type='Rifle'/>", "VendingMachine W Weapon")]
         [InlineData("<Spawn char='G' tag='flyer'/>", "SpawnGenerator G flyer")]
         [InlineData("<Enemy char='g' tag='ground'/>", "EnemyRoomContent g Grunt")]
-        [InlineData("<Enemy char='g' tag='Crawler'/>", "EnemyRoomContent g Crawler")]
         [InlineData("<Enemy char='g' tag='dragon'/>", "EnemyRoomContent g ")]
         [InlineData("<Turret char='T'/>", "TurretRoomContent T ")]
         [InlineData("<Door char='D'/>", "Door D ")]

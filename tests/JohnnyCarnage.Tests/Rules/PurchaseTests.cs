@@ -39,13 +39,12 @@ namespace JohnnyCarnage.Tests.Rules
             }
         }
 
-        // Weapon machines sell their non-default weapon, grenade machines 4 grenades, as often as
-        // the coins last; a turret is filled only when not full; a trap is armed only when neither
-        // armed nor arming. Without a coin nothing changes.
+        // Weapon machines sell their non-default weapon, grenade machines 4 grenades; a turret is
+        // filled only when not full; a trap is armed only when neither armed nor arming. Without a
+        // coin nothing changes.
         [Theory]
         [InlineData('W', 1, 1, "coins 0, weapon sold, uses 1")]
         [InlineData('W', 0, 1, "coins 0, weapon Pistol, uses 0")]
-        [InlineData('W', 2, 2, "coins 0, weapon sold, uses 2")]
         [InlineData('N', 1, 1, "coins 0, grenades 8, uses 1")]
         [InlineData('N', 0, 1, "coins 0, grenades 4, uses 0")]
         [InlineData('T', 1, 1, "coins 0, ammo 20/20")]

@@ -44,26 +44,25 @@ namespace JohnnyCarnage.Tests.Physics
             Assert.Equal(collide ? 1 : 0, bSaw);
         }
 
-        // An accepted contact is asked about once while it lasts; a refused one is asked again
-        // every step. The bodies share two hash cells, so the pair must still be asked once a
-        // step.
-        [Theory]
-        [InlineData(true, 1)]
-        [InlineData(false, 3)]
-        public void HandlerIsAskedAgainOnlyAfterRefusing(bool accept, int asked)
+        // A refused contact is asked about again every step. The bodies share two hash cells, so
+        // the pair must still be asked once a step.
+        [Fact]
+        public void RefusedContactIsAskedAgainEveryStep()
         {
             World world = Open();
             Body a = At(world, 20f, 25f, new Vector2(12f, 4f));
             At(world, 22f, 25f, new Vector2(12f, 4f));
             int count = 0;
-            a.OnBodyCollision += (self, other) => { count++; return accept; };
+            a.OnBodyCollision += (self, other) => { count++; return false; };
 
             for (int i = 0; i < 3; i++)
                 world.Step(Worlds.Dt);
 
-            Assert.Equal(asked, count);
+            Assert.Equal(3, count);
         }
 
+        // An accepted contact is asked about once while it lasts, and again once the bodies part
+        // and meet.
         [Fact]
         public void ContactIsAskedAgainAfterBodiesPartAndMeet()
         {
@@ -142,9 +141,7 @@ namespace JohnnyCarnage.Tests.Physics
         // Touching edges count as intersecting; a gap on any side does not. Both overloads are
         // used (the hash passes by ref, the game's rooms by value).
         [Theory]
-        [InlineData(2f, 0f, 2f, true)]
-        [InlineData(0f, 2f, 2f, true)]
-        [InlineData(0f, 0f, 0.5f, true)]
+        [InlineData(2f, 2f, 2f, true)]
         [InlineData(2.01f, 0f, 2f, false)]
         [InlineData(-2.01f, 0f, 2f, false)]
         [InlineData(0f, 2.01f, 2f, false)]

@@ -6,6 +6,8 @@ namespace Quasar.Elements.Cameras
 {
     public class BasicCamera2D : Camera
     {
+        private Vector2 screenSize;
+
         public BasicCamera2D()
         {
             Zoom = Vector2.One;
@@ -20,26 +22,22 @@ namespace Quasar.Elements.Cameras
 
         public Vector2 Zoom { get; set; }
 
-        /// <summary>The world size seen at zoom 1.</summary>
-        public Vector2 ScreenSize { get; private set; }
-
+        /// <summary>Sets the world size seen at zoom 1.</summary>
         public void SetScreenSize(Vector2 size)
         {
-            ScreenSize = size;
+            screenSize = size;
         }
 
         /// <summary>Where a world point lands on screen, from -1 to 1 across the view (callers scale it by half the GUI size).</summary>
         public override Vector3 ProjectPoint(Vector3 point)
         {
-            if (ScreenSize.X <= 0 || ScreenSize.Y <= 0)
-                return base.ProjectPoint(point);
-            Vector2 projected = (new Vector2(point.X, point.Y) - Position) * Zoom / (ScreenSize * 0.5f);
+            Vector2 projected = (new Vector2(point.X, point.Y) - Position) * Zoom / (screenSize * 0.5f);
             return new Vector3(projected, point.Z);
         }
     }
 
     public class StaticCamera2D : Camera
     {
-        protected Matrix projection = Matrix.Identity;
+        protected Matrix projection;
     }
 }

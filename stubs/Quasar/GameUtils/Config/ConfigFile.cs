@@ -45,21 +45,13 @@ namespace Quasar.GameUtils.Config
             return (ConfigParameter<T>)Find(parameters, name);
         }
 
-        /// <summary>Gathers the live settings of every section and writes the file.</summary>
+        /// <summary>Gathers the live settings of every section and writes the file (when saving is
+        /// enabled; else once it is, with the values the parameters hold then).</summary>
         public void Save()
         {
             foreach (ConfigSection section in sections)
                 section.Gather();
-            XElement root = new XElement(rootName);
-            foreach (ConfigSection section in sections)
-            {
-                XElement xsection = new XElement("Section", new XAttribute("name", section.Name));
-                WriteParameters(xsection, section.Parameters);
-                root.Add(xsection);
-            }
-            WriteParameters(root, parameters);
-            XDocument doc = new XDocument(root);
-            StorageManager.Instance.Save(() => doc.Save(StorageManager.Instance.GetSavePath(fileName)));
+            StorageManager.Instance.Save(Write);
         }
 
         /// <summary>Reads the file when there is one (unknown or unreadable values keep their
@@ -80,6 +72,19 @@ namespace Quasar.GameUtils.Config
             }
             foreach (ConfigSection section in sections)
                 section.Apply();
+        }
+
+        private void Write()
+        {
+            XElement root = new XElement(rootName);
+            foreach (ConfigSection section in sections)
+            {
+                XElement xsection = new XElement("Section", new XAttribute("name", section.Name));
+                WriteParameters(xsection, section.Parameters);
+                root.Add(xsection);
+            }
+            WriteParameters(root, parameters);
+            new XDocument(root).Save(StorageManager.Instance.GetSavePath(fileName));
         }
 
         internal static ConfigParameter Find(List<ConfigParameter> parameters, string name)

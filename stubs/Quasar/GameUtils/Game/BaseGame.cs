@@ -130,7 +130,7 @@ namespace Quasar.GameUtils.Game
 
         /// <summary>Makes the section current: the one it replaces is disposed, and the new one is
         /// initialised (its scenes and render processes) when asked.</summary>
-        protected internal virtual void LoadSection(GameSection section, bool initSection)
+        protected virtual void LoadSection(GameSection section, bool initSection)
         {
             if (currentSection != null && currentSection != section)
                 currentSection.Dispose();
@@ -139,12 +139,12 @@ namespace Quasar.GameUtils.Game
                 section.InitSection();
         }
 
-        protected internal virtual bool IsSignInSafe(PlayerIndex playerIndex, int state)
+        protected virtual bool IsSignInSafe(PlayerIndex playerIndex, int state)
         {
             return true;
         }
 
-        protected internal virtual bool IsMenuState(int state)
+        protected virtual bool IsMenuState(int state)
         {
             return state == (int)GameState.MainMenu;
         }

@@ -8,28 +8,16 @@ namespace Quasar.GameUtils.Game
 {
     public class PlatformInterface
     {
-        private static PlatformInterface instance;
-
-        private bool paid;
+        private static readonly PlatformInterface instance = new PlatformInterface();
 
         public static PlatformInterface Instance
         {
-            get
-            {
-                if (instance == null)
-                    instance = new PlatformInterface();
-                return instance;
-            }
-        }
-
-        internal static void SetInstance(PlatformInterface platform)
-        {
-            instance = platform;
+            get { return instance; }
         }
 
         public bool IsTrial
         {
-            get { return !paid; }
+            get { return true; }
         }
 
         public bool IsGuideVisible
@@ -45,12 +33,6 @@ namespace Quasar.GameUtils.Game
         /// <summary>There are no peers here: the message goes nowhere.</summary>
         public void SendToFriends(PlayerIndex player, string message)
         {
-        }
-
-        /// <summary>For tests only: nothing in the program calls it.</summary>
-        public void SetPaidForTest(bool paidForTest)
-        {
-            paid = paidForTest;
         }
     }
 }

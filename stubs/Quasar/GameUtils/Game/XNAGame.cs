@@ -39,7 +39,6 @@ namespace Quasar.GameUtils.Game
         {
             this.game = game;
             lastScreen = null;
-            Engine.Game = game;
             Engine.Instance.ElapsedFrames = 0;
             string seed = Environment.GetEnvironmentVariable("QUASAR_SEED");
             int seedValue;

@@ -25,8 +25,6 @@ namespace Quasar.GameUtils.Logic
 
         public void AddPending()
         {
-            if (toAdd.Count == 0)
-                return;
             T[] items = toAdd.ToArray();
             toAdd.Clear();
             foreach (T item in items)
@@ -39,8 +37,6 @@ namespace Quasar.GameUtils.Logic
 
         public void RemovePending()
         {
-            if (toRemove.Count == 0)
-                return;
             T[] items = toRemove.ToArray();
             toRemove.Clear();
             foreach (T item in items)

@@ -17,7 +17,6 @@ namespace Quasar.GameUtils.Meshes
         public HUDRectangle(LayoutData layout)
         {
             Size = layout.Size;
-            Offset = layout.Position;
         }
 
         public Vector2 Size { get; private set; }

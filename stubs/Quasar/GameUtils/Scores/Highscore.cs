@@ -3,12 +3,10 @@ namespace Quasar.GameUtils.Scores
 {
     public class Highscore
     {
-        private static readonly bool reverseOrder = false;
-
         /// <summary>False: a higher score ranks first.</summary>
         public static bool ReverseOrder
         {
-            get { return reverseOrder; }
+            get { return false; }
         }
     }
 

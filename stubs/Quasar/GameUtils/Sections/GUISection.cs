@@ -1,6 +1,10 @@
 // Stand-in for the engine's Quasar.GameUtils.Sections.GUISection: a menu section whose scene is
 // its layout's (LayoutScene), which runs the layout each frame and holds its elements.
+using Quasar.GameUtils.Game;
 using Quasar.GUI;
+using Quasar.GUI.Controls;
+using Quasar.Input;
+using Quasar.Language;
 using Quasar.Scenes;
 
 namespace Quasar.GameUtils.Sections
@@ -23,6 +27,19 @@ namespace Quasar.GameUtils.Sections
         protected override void initScenes()
         {
             AddScene(new LayoutScene(layout), true);
+        }
+
+        /// <summary>Shows the "Back" instruction; B goes back to the given section.</summary>
+        internal void AddBackTo(int returnSectionId)
+        {
+            ButtonInstructions instructions = new ButtonInstructions(layout);
+            instructions.AddInstructions(InputManager.MenuInputCodes.Cancel, "BACK".Translate());
+            layout.AddControl(instructions);
+            layout.OnCancel += (cancelled, whoPressed) =>
+            {
+                BaseGame.Instance.NextGameSectionId = returnSectionId;
+                return true;
+            };
         }
     }
 }

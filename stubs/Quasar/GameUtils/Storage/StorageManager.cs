@@ -48,7 +48,9 @@ namespace Quasar.GameUtils.Storage
             }
         }
 
-        /// <summary>Runs a save now, or once saving is enabled again (the same save is kept once).</summary>
+        /// <summary>Runs a save now, or once saving is enabled again. A save is the writer's own
+        /// method (equal delegates for the same method of the same object), so one asked for again
+        /// while it waits is kept once.</summary>
         internal void Save(Action save)
         {
             if (saveEnabled)

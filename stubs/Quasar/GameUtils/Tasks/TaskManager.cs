@@ -27,8 +27,6 @@ namespace Quasar.GameUtils.Tasks
         /// <summary>Called by the game loop once a frame: runs the callbacks of the work posted before.</summary>
         public static void Update()
         {
-            if (completions.Count == 0)
-                return;
             Completion[] ready = completions.ToArray();
             completions.Clear();
             foreach (Completion completion in ready)

@@ -1,6 +1,7 @@
 // Stand-in for the engine's GUI template part (Quasar.GameUtils.Template): the look of the GUI.
 // It makes the elements of a layout (title, controls, dialogs) and holds the menu fonts, colours
 // and sounds. A game's template derives from it and replaces the elements it wants.
+using System;
 using Microsoft.Xna.Framework;
 using Quasar.Audios;
 using Quasar.Global;
@@ -127,8 +128,7 @@ namespace Quasar.GameUtils.Template
         /// <summary>Adds the layout's own elements (its title) to its root element.</summary>
         protected virtual void CreateElement(Layout layout, LayoutElement element)
         {
-            RenderItem title = new RenderItem(new TextMesh(TitleFont, new TextDrawProperties(), 50));
-            ((TextMesh)title.Meshes[0]).Text = layout.Title;
+            RenderItem title = new RenderItem(CreateText(TitleFont, layout.Title, Vector2.Zero, HorizontalAlignment.Left));
             title.Diffuse = TitleColor;
             title.Transform.Translation = new Vector3(-Engine.GUIWidth * 0.42f, Engine.GUIHeight * 0.35f, 0);
             element.addChild(title);
@@ -152,6 +152,14 @@ namespace Quasar.GameUtils.Template
         internal Element CreateDialogElement(Dialog dialog)
         {
             return new DialogItem(dialog);
+        }
+
+        /// <summary>A text mesh showing the text at the offset, aligned as given.</summary>
+        internal static TextMesh CreateText(BitmapFont font, string text, Vector2 offset, HorizontalAlignment alignment)
+        {
+            TextMesh mesh = new TextMesh(font, new TextDrawProperties(1f, offset, alignment), Math.Max(64, text.Length));
+            mesh.Text = text;
+            return mesh;
         }
 
         internal void PlayMove()

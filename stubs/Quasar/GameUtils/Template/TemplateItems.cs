@@ -1,6 +1,5 @@
 // Stand-in for the engine's GUI template part (Quasar.GameUtils.Template): the plain elements the
 // base template makes: a text per button or selector, the instructions line and the dialog box.
-using System;
 using Microsoft.Xna.Framework;
 using Quasar.Global;
 using Quasar.GUI;
@@ -12,7 +11,8 @@ using Quasar.Meshes.Text;
 
 namespace Quasar.GameUtils.Template
 {
-    /// <summary>A button's text, or a selector's "text: option"; red while focused.</summary>
+    /// <summary>A button's text, or a selector's "text: option"; red while focused. It leaves its
+    /// parent when the control is removed from the layout.</summary>
     internal class GroupControlItem : GroupControlElement
     {
         private readonly GroupControl control;
@@ -22,9 +22,15 @@ namespace Quasar.GameUtils.Template
             : base(control)
         {
             this.control = control;
-            text = new TextMesh(GameTemplate.StandardFont, new TextDrawProperties(1f, new Vector2(-control.Size.X * 0.5f, 0), HorizontalAlignment.Left), 64);
-            text.Text = Describe();
+            text = GameTemplate.CreateText(GameTemplate.StandardFont, Describe(), new Vector2(-control.Size.X * 0.5f, 0), HorizontalAlignment.Left);
             addChild(new RenderItem(text));
+            control.OnRemoved += OnControlRemoved;
+        }
+
+        private void OnControlRemoved(Control removed)
+        {
+            if (Parent != null)
+                Parent.removeChild(this);
         }
 
         private string Describe()
@@ -38,6 +44,12 @@ namespace Quasar.GameUtils.Template
             text.Text = Describe();
             text.FirstMaterial.Diffuse = control.Focused ? Vector3.UnitX : Vector3.One;
         }
+
+        public override void Dispose()
+        {
+            control.OnRemoved -= OnControlRemoved;
+            base.Dispose();
+        }
     }
 
     /// <summary>The instructions of a ButtonInstructions in one line at the bottom left.</summary>
@@ -45,10 +57,7 @@ namespace Quasar.GameUtils.Template
     {
         public InstructionsItem(ButtonInstructions instructions)
         {
-            string line = string.Join("   ", instructions.Instructions);
-            TextMesh text = new TextMesh(GameTemplate.StandardFont, new TextDrawProperties(1f, Vector2.Zero, HorizontalAlignment.Left), Math.Max(64, line.Length));
-            text.Text = line;
-            addMesh(text);
+            addMesh(GameTemplate.CreateText(GameTemplate.StandardFont, string.Join("   ", instructions.Instructions), Vector2.Zero, HorizontalAlignment.Left));
             Transform.Translation = new Vector3(-Engine.GUIWidth * 0.42f, -Engine.GUIHeight * 0.4f, 0);
         }
     }
@@ -63,21 +72,16 @@ namespace Quasar.GameUtils.Template
         {
             this.dialog = dialog;
 
-            TextMesh title = new TextMesh(GameTemplate.TitleFont, new TextDrawProperties(1f, new Vector2(0, 80), HorizontalAlignment.Center), Math.Max(64, dialog.Title.Length));
-            title.Text = dialog.Title;
+            TextMesh title = GameTemplate.CreateText(GameTemplate.TitleFont, dialog.Title, new Vector2(0, 80), HorizontalAlignment.Center);
             title.Diffuse = GameTemplate.DialogTitleColor;
             addMesh(title);
-
-            TextMesh text = new TextMesh(GameTemplate.StandardFont, new TextDrawProperties(1f, Vector2.Zero, HorizontalAlignment.Center), Math.Max(64, dialog.Text.Length));
-            text.Text = dialog.Text;
-            addMesh(text);
+            addMesh(GameTemplate.CreateText(GameTemplate.StandardFont, dialog.Text, Vector2.Zero, HorizontalAlignment.Center));
 
             options = new TextMesh[dialog.Options.Count];
             for (int i = 0; i < options.Length; i++)
             {
                 float x = (i - (options.Length - 1) * 0.5f) * 200;
-                options[i] = new TextMesh(GameTemplate.StandardFont, new TextDrawProperties(1f, new Vector2(x, -80), HorizontalAlignment.Center), 32);
-                options[i].Text = Dialog.OptionKey(dialog.Options[i]).Translate();
+                options[i] = GameTemplate.CreateText(GameTemplate.StandardFont, Dialog.OptionKey(dialog.Options[i]).Translate(), new Vector2(x, -80), HorizontalAlignment.Center);
                 addMesh(options[i]);
             }
         }

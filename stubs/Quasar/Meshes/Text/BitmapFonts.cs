@@ -17,20 +17,17 @@ namespace Quasar.Meshes.Text
         /// <summary>The line height of every placeholder font, in GUI units.</summary>
         public const float PlainLineHeight = 32.0f;
 
-        public BitmapFont(string name)
+        public BitmapFont()
         {
-            Name = name;
             FontInfo = new FontInfoData(PlainLineHeight);
         }
-
-        public string Name { get; private set; }
 
         public FontInfoData FontInfo { get; private set; }
     }
 
     public static class BitmapFontManager
     {
-        private static readonly AssetDictionary<BitmapFont> fonts = new AssetDictionary<BitmapFont>(name => new BitmapFont(name));
+        private static readonly AssetDictionary<BitmapFont> fonts = new AssetDictionary<BitmapFont>(name => new BitmapFont());
 
         public static AssetDictionary<BitmapFont> Fonts
         {

@@ -1,6 +1,6 @@
 // Stand-in for the engine's text meshes in Quasar.Meshes.Text. They keep their text (set whole
-// through Text or written through StringBuilder) and their draw values; the console host prints
-// the texts of the visible ones.
+// through Text or written through StringBuilder); the console host prints the texts of the
+// visible ones.
 using System.Text;
 using Microsoft.Xna.Framework;
 using Quasar.Global.Layout2D;
@@ -40,54 +40,27 @@ namespace Quasar.Meshes.Text
 
         public TextDrawProperties(float scale, Vector2 offset, HorizontalAlignment alignment)
         {
-            Scale = scale;
             Offset = offset;
-            HorizontalAlignment = alignment;
         }
 
-        public float Scale { get; private set; }
         public Vector2 Offset { get; private set; }
-        public HorizontalAlignment HorizontalAlignment { get; private set; }
     }
 
     public class TextBoxDrawProperties
     {
         public TextBoxDrawProperties(HorizontalAlignment horizontalAlignment, LayoutData layout, float scale, VerticalAlignment verticalAlignment)
-            : this(horizontalAlignment, layout.Size, scale, verticalAlignment, layout.Position)
         {
         }
 
         public TextBoxDrawProperties(HorizontalAlignment horizontalAlignment, Vector2 size, float scale, VerticalAlignment verticalAlignment, Vector2 offset)
         {
-            HorizontalAlignment = horizontalAlignment;
-            Size = size;
-            Scale = scale;
-            VerticalAlignment = verticalAlignment;
-            Offset = offset;
         }
-
-        public HorizontalAlignment HorizontalAlignment { get; private set; }
-        public VerticalAlignment VerticalAlignment { get; private set; }
-        public Vector2 Size { get; private set; }
-        public Vector2 Offset { get; private set; }
-        public float Scale { get; private set; }
     }
 
-    /// <summary>What both text meshes share: the font, the length asked for and the text.</summary>
+    /// <summary>What both text meshes share: the text.</summary>
     public abstract class TextMeshBase : Mesh
     {
         private readonly StringBuilder builder = new StringBuilder();
-
-        protected TextMeshBase(BitmapFont font, int maxLength, bool dynamicText)
-        {
-            Font = font;
-            MaxLength = maxLength;
-            DynamicText = dynamicText;
-        }
-
-        public BitmapFont Font { get; private set; }
-        public int MaxLength { get; private set; }
-        public bool DynamicText { get; private set; }
 
         /// <summary>The text shown, including what was written through StringBuilder.</summary>
         public string Text
@@ -114,14 +87,10 @@ namespace Quasar.Meshes.Text
         }
 
         public TextMesh(BitmapFont font, TextDrawProperties properties, int maxLength, bool dynamicText)
-            : base(font, maxLength, dynamicText)
         {
-            Properties = properties;
             Offset = properties.Offset;
-            Scale = properties.Scale;
         }
 
-        public TextDrawProperties Properties { get; private set; }
         public Vector2 Offset { get; set; }
         public float Scale { get; set; }
     }
@@ -129,18 +98,13 @@ namespace Quasar.Meshes.Text
     public class TextBoxMesh : TextMeshBase
     {
         public TextBoxMesh(BitmapFont font, TextBoxDrawProperties properties, int maxLength)
-            : this(font, properties, maxLength, false)
         {
         }
 
         public TextBoxMesh(BitmapFont font, TextBoxDrawProperties properties, int maxLength, bool dynamicText)
-            : base(font, maxLength, dynamicText)
         {
-            Properties = properties;
-            LineSpacing = 1.0f;
         }
 
-        public TextBoxDrawProperties Properties { get; private set; }
         public float LineSpacing { get; set; }
     }
 }

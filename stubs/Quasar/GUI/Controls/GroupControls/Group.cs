@@ -1,5 +1,5 @@
 // Stand-in for the engine's GUI part (Quasar.GUI.Controls.GroupControls): a list of buttons and
-// selectors with one focused control; the menu input moves the focus as its configuration says.
+// selectors with one focused control; up and down move the focus, left and right change a selector.
 using System;
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
@@ -70,23 +70,20 @@ namespace Quasar.GUI.Controls.GroupControls
         /// Returns whether an input was acted on.</summary>
         internal bool HandleInput()
         {
-            GroupConfiguration config = Configuration;
-            bool vertical = config.NavigateMode == GroupNavigateMode.Vertical;
             PlayerIndex who;
-
-            if (InputManager.MenuPressed(vertical ? Buttons.DPadUp : Buttons.DPadLeft, out who))
+            if (InputManager.MenuPressed(Buttons.DPadUp, out who))
             {
-                MoveFocus(-1, config.Loop);
+                MoveFocus(-1);
                 return true;
             }
-            if (InputManager.MenuPressed(vertical ? Buttons.DPadDown : Buttons.DPadRight, out who))
+            if (InputManager.MenuPressed(Buttons.DPadDown, out who))
             {
-                MoveFocus(1, config.Loop);
+                MoveFocus(1);
                 return true;
             }
 
             Selector selector = activeControl as Selector;
-            if (selector != null && vertical)
+            if (selector != null)
             {
                 if (InputManager.MenuPressed(Buttons.DPadLeft, out who))
                 {
@@ -109,12 +106,13 @@ namespace Quasar.GUI.Controls.GroupControls
             return false;
         }
 
-        private void MoveFocus(int step, bool loop)
+        /// <summary>Moves the focus by step, wrapping around when the configuration loops.</summary>
+        private void MoveFocus(int step)
         {
             if (controls.Count == 0)
                 return;
             int index = controls.IndexOf(activeControl) + step;
-            if (loop)
+            if (Configuration.Loop)
                 index = (index + controls.Count) % controls.Count;
             else
                 index = MathHelper.Clamp(index, 0, controls.Count - 1);

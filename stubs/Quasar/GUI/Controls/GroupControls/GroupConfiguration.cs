@@ -5,11 +5,10 @@ using Microsoft.Xna.Framework;
 
 namespace Quasar.GUI.Controls.GroupControls
 {
-    /// <summary>Which pad directions move the focus: up/down or left/right.</summary>
+    /// <summary>Which pad directions move the focus: up and down (a group's only way).</summary>
     public enum GroupNavigateMode
     {
-        Vertical,
-        Horizontal
+        Vertical
     }
 
     /// <summary>Where the controls sit against the group's position: centred on it or starting at it.</summary>

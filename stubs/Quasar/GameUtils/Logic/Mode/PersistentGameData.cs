@@ -4,16 +4,8 @@ namespace Quasar.GameUtils.Logic.Mode
 {
     public abstract class PersistentGameData
     {
-        private readonly GameSetup setup;
-
         protected PersistentGameData(GameSetup setup)
         {
-            this.setup = setup;
-        }
-
-        internal GameSetup Setup
-        {
-            get { return setup; }
         }
 
         /// <summary>Makes the game data of the next round (called by GameManager.PrepareNextRound).</summary>

@@ -6,10 +6,10 @@ namespace Quasar.GameUtils.XBLIG.Game
 {
     public static class XBLIGPlatformInterface
     {
-        /// <summary>Gives the game a fresh platform: unpaid, no guide, no peers.</summary>
+        /// <summary>The platform (PlatformInterface.Instance) is always unpaid, with no guide and
+        /// no peers: there is nothing to set up.</summary>
         public static void Init(XNAGame game)
         {
-            PlatformInterface.SetInstance(new PlatformInterface());
         }
     }
 }
