@@ -358,9 +358,7 @@ namespace TilePhysics
 
 		public static Vector2 GetBottomCenter( this RectangleF rect )
 		{
-			// Uses X as the centre plus half width, which differs from the Left/Right centred
-			// convention above.
-			return new Vector2( rect.X + rect.Width / 2.0f, rect.Bottom );
+			return new Vector2( rect.X, rect.Bottom );
 		}
 	}
 }

@@ -89,9 +89,9 @@ namespace JohnnyCarnage.Scenes
             text.Text = "ROOM".Translate() + " " + GameMath.IntToString(stage.RoomIndex + 1);
             pressAText.Text = "LOADING".Translate();
 
-            // r picks one of four atlas columns but Next(3) only yields 0 to 2; t picks the
-            // layout, and cases 0 and 1 are identical.
-            int r = GameMath.Random.Next(3);
+            // r picks one of four atlas columns; t picks the layout, and cases 0 and 1 are
+            // identical.
+            int r = GameMath.Random.Next(4);
             int t = GameMath.Random.Next(3);
 
             switch (t)

@@ -196,7 +196,7 @@ LanguageManager.Texts["EXIT_PROMPT"], DialogOptions.OKCancel, OnExitDialog);
         public override void MainLoop()
         {
             // Presence is set on every frame.
-            Player.SetPresence(GamerPresenceMode.DemoExpired);
+            Player.SetPresence(GamerPresenceMode.AtMainMenu);
 
             CheckPurchaseButton();
 

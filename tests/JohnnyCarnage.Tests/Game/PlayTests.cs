@@ -13,11 +13,10 @@ namespace JohnnyCarnage.Tests.Game
         /// leaves through the opened door.
         /// </summary>
         private const string DepotRoom =
-            "a;wait 30;a;wait 243;right 150;up;wait 60;right 60;up;wait 10;right 40;wait 20;x;wait 20;x;wait 80;" +
+            "a;wait 30;a;wait 243;right 150;up;wait 60;right 60;up;wait 10;right 40;wait 20;x;wait 20;x;wait 84;" +
             "y;wait 40;wait 30;x;wait 60;x;wait 60;x;wait 60;x;wait 60;x;wait 60;x;wait 30;right 50;left 40;" +
-            "right 1;x;wait 60;x;wait 30;right 40;left 60;left 45;left 205;left 58;up;wait 20;left 90;right 2;" +
-            "x;wait 60;x;wait 60;x;wait 60;wait 100;right 21;a 2;wait 16;a 2;wait 45;right 50;down+a;wait 30;" +
-            "left 150;right 15;up;wait 130;wait 260;a;wait 200";
+            "right 1;x;wait 55;x;wait 30;right 40;left 470;up;left 70;right+a 2;right 16;right+a 2;right 30;" +
+            "wait 30;right 45;down+a;wait 30;left 30;left 55;up;wait 130;wait 260;a;wait 200";
 
         [Fact]
         public void FirstStartShowsTheTutorialThenTheRoomIntroAndLaterStartsGoStraightToTheRoom()
@@ -47,7 +46,7 @@ namespace JohnnyCarnage.Tests.Game
                     "Saved!", "x5", "The door is open!", "Room 1 complete!", "Room 2", "Get ready!");
                 // The tally: 5 girls, the kills, the seconds left and the score, then the way on.
                 string tally = run.Output.Substring(run.Output.LastIndexOf("Room 1 complete!", StringComparison.Ordinal));
-                AssertInOrder(tally, "Score", "10000", "x5", "750", "x12", "[A] Continue");
+                AssertInOrder(tally, "Score", "10000", "x5", "650", "x10", "[A] Continue");
                 Assert.Equal(0, run.ExitCode);
             }
         }

@@ -87,6 +87,27 @@ namespace JohnnyCarnage.Tests.Rules
             Assert.Equal(expected, Label(enemy));
         }
 
+        // MoveRandom picks a new random direction every switch_time, also when the frames (16 ms
+        // each) add up to exactly that time (160 ms here).
+        [Fact]
+        public void MoveRandomKeepsPickingDirectionsEverySwitchTime()
+        {
+            Play play = new Play(Play.Arena);
+            Enemy enemy = play.Spawn("<Walker health=\"5\" size=\"5,8\" mass=\"1\"><Behaviors><MoveRandom speed=\"10\" switch_time=\"160\"/></Behaviors></Walker>", 70f, Play.FloorY);
+            int turns = 0;
+            EntityOrientation last = enemy.Orientation;
+
+            for (int frame = 0; frame < 180; frame++)
+            {
+                play.Frame();
+                if (frame > 1 && enemy.Orientation != last)
+                    turns++;
+                last = enemy.Orientation;
+            }
+
+            Assert.True(turns >= 3, "turns: " + turns);
+        }
+
         // Random switches to a randomly picked child, never sooner than min_duration after the
         // last switch, and in time every child gets its turn.
         [Fact]

@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
 using JohnnyCarnage.Logic.Stage;
+using JohnnyCarnage.Logic.Stage.Definition;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
 using Xunit;
 
 namespace JohnnyCarnage.Tests.Rules
@@ -52,6 +54,23 @@ namespace JohnnyCarnage.Tests.Rules
             string actual = "enemies " + string.Join(",", targets.Select(e => 20 - e.CurrentHealth)) + " player " + hits;
             Assert.Equal(expected, actual);
             Assert.Empty(play.Room.Bullets);
+        }
+
+        // A burst (amount above one) spreads each bullet around the aimed direction, within the
+        // deviation (10 degrees here), instead of drifting one bullet from the next.
+        [Fact]
+        public void BurstSpreadsEachBulletAroundTheAimedDirection()
+        {
+            Play play = new Play(Play.Arena);
+            play.Put(30f);
+            play.Player.SwitchWeapon(WeaponDefinition.ParseXml(System.Xml.Linq.XElement.Parse(
+                "<Burst><Attack><Bullet amount=\"12\" deviation=\"10\" speed=\"60\" range=\"300\"/></Attack></Burst>")));
+            play.Frame(Buttons.X);
+            play.Frame();
+
+            List<float> angles = play.Room.Bullets.Select(b => MathHelper.ToDegrees((float)System.Math.Atan2(b.Speed.Y, b.Speed.X))).ToList();
+            Assert.Equal(12, angles.Count);
+            Assert.All(angles, a => Assert.InRange(a, -10f, 10f));
         }
 
         // A trap armed for a coin strikes, once per cooldown, everyone standing on it: enemies

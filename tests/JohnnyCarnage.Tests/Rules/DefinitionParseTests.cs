@@ -69,7 +69,6 @@ namespace JohnnyCarnage.Tests.Rules
         // A file part the parsers cannot read fails the load, and says so, instead of giving a
         // half-made definition.
         [Theory]
-        [InlineData("Behavior", "<Jump/>", typeof(NullReferenceException))]
         [InlineData("Behavior", "<Timed activeTime='100'/>", typeof(InvalidOperationException))]
         [InlineData("Behavior", "<Distance><Near distance='5'/></Distance>", typeof(InvalidOperationException))]
         [InlineData("Enemy", "<E><Attacks><A id='1'/><B id='1'/></Attacks></E>", typeof(ArgumentException))]
@@ -116,7 +115,8 @@ namespace JohnnyCarnage.Tests.Rules
 
         // Enemy: name from the element, tags split on commas, sounds prefixed with "Enemies/"
         // (entries without src skipped), attacks keyed by id with only <Bullet> known, death
-        // spawns in order; absent attributes give the SoulHard sheet, aspect 1 and no sounds.
+        // spawns in order, unknown behaviours skipped; absent attributes give the SoulHard sheet,
+        // aspect 1 and no sounds.
         [Theory]
         [InlineData(
             "<Grunt tags='ground,big' spritesheet='GruntSheet' aspectRatio='1.5' health='3' size='5,8' mass='2' hit_damage='1' fly='true' drop_chance='0.4' score='100' headTile='2' unknown='7'>"
@@ -125,7 +125,7 @@ namespace JohnnyCarnage.Tests.Rules
             + "<Attacks><Shot id='4' fireInterval='1800' randFireInterval='400'><Bullet/><Laser/><Bullet/></Shot><Spit id='2'/></Attacks>"
             + "<DieAttack fireInterval='9'><Bullet/></DieAttack>"
             + "<DeathSpawn tag='crawler' radius='2'/><DeathSpawn tag='flyer' radius='5.5'/>"
-            + "<Behaviors><Idle/><Distance><Default><Idle/></Default></Distance></Behaviors></Grunt>",
+            + "<Behaviors><Idle/><Jump/><Distance><Default><Idle/></Default></Distance></Behaviors></Grunt>",
             "Grunt sheet=GruntSheet tags=ground|big aspect=1.5 health=3 size=5,8 mass=2 hit=1 fly=True drop=0.4 score=100 head=2"
             + " sounds=run>Enemies/GruntRun;attack_4>Enemies/Shot"
             + " attacks=4=4:1800/400[BulletAttackDefinition,null,BulletAttackDefinition];2=2:0/0[]"
@@ -224,6 +224,14 @@ namespace JohnnyCarnage.Tests.Rules
         public void RoomLayoutGridIsReadBottomUp(string xml, string expected)
         {
             Assert.Equal(expected, Grid(RoomLayoutDefinition.ParseXml(X(xml))));
+        }
+
+        // A layout is for the levels from its minLevel to its maxLevel attribute.
+        [Fact]
+        public void RoomLayoutReadsItsLevelRange()
+        {
+            RoomLayoutDefinition d = RoomLayoutDefinition.ParseXml(X("<R minLevel='1' maxLevel='3'><RoomLayout>\nXX\n</RoomLayout></R>"));
+            Assert.Equal("1-3", d.MinLevel + "-" + d.MaxLevel);
         }
 
         // TileData children: the element name gives the content kind, char defaults to "1" and

@@ -154,5 +154,12 @@ namespace JohnnyCarnage.Tests.Physics
             Assert.Equal(expected, a.Intersects(ref b));
             Assert.Equal(expected, a.Intersects(b));
         }
+
+        // A rectangle's position is its centre, so its bottom centre is straight below it.
+        [Fact]
+        public void BottomCenterIsBelowTheCentre()
+        {
+            Assert.Equal(new Vector2(10f, 17f), new RectangleF(new Vector2(10f, 20f), new Vector2(4f, 6f)).GetBottomCenter());
+        }
     }
 }

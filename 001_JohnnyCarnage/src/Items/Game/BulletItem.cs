@@ -132,7 +132,7 @@ namespace JohnnyCarnage.Items.Game
             }
 
             // Trail
-            if (bullet.BulletParameters.hasTrail)
+            if (trailAdded)
             {
                 float length = (pos - posTrail).Length();
                 trailMesh.Size = new Vector2(length, GameGlobals.BulletSize.Y * trailScale);

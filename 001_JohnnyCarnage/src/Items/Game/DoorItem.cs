@@ -99,7 +99,7 @@ namespace JohnnyCarnage.Items.Game
 
             if (opened)
             {
-                glowMesh.Alpha = System.Math.Abs((float)System.Math.Sin(door.Room.Stage.Timer.TimeSince(startTime * 4)));
+                glowMesh.Alpha = System.Math.Abs((float)System.Math.Sin(door.Room.Stage.Timer.TimeSince(startTime) * 4));
             }
             else
             {

@@ -79,6 +79,13 @@ namespace JohnnyCarnage.Items.Game
         {
             stage.Player.OnInitPosition -= Player_OnSetPosition;
             stage.Player.OnHit -= Player_OnHit;
+            stage.OnStartRoom -= stage_OnStartRoom;
+            if (currentRoom != null)
+            {
+                currentRoom.OnBulletExplosion -= currentRoom_OnBulletExplosion;
+                currentRoom.OnGrenadeExplosion -= currentRoom_OnGrenadeExplosion;
+            }
+            base.Dispose();
         }
 
         void Player_OnSetPosition()

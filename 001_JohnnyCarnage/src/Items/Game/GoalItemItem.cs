@@ -166,6 +166,10 @@ namespace JohnnyCarnage.Items.Game
                 saveSound.Dispose();
                 saveSound = null;
             }
+            if (saveVoice != null) {
+                saveVoice.Dispose();
+                saveVoice = null;
+            }
             base.Dispose();
         }
     }

@@ -156,9 +156,7 @@ namespace JohnnyCarnage.Items.Game
 
         void player_OnDie()
         {
-            // Stored with TotalTime, while hits and shots use TotalTimeSeconds; the hurt check in
-            // DoUpdate compares against TimeSince in the same units as these values.
-            lastHitTime = player.Stage.Timer.TotalTime;
+            lastHitTime = player.Stage.Timer.TotalTimeSeconds;
             dieVoice.Speed = GameMath.Random.NextFloat(0.85f, 1.2f);
             dieVoice.Start();
         }
@@ -208,6 +206,8 @@ namespace JohnnyCarnage.Items.Game
         {
             // A new pool of five is created on each switch, so rapid shots of the same weapon can
             // overlap.
+            if (shootSound != null)
+                shootSound.Dispose();
             shootSound = new PooledAudio(SoundEffectManager.SoundEffects["Weapons/" + obj.Name], 5);
             bulletCaseEnabled = obj.HasBulletCase;
             bulletCaseParticles.Mesh.Diffuse = obj.BulletCaseColor;
@@ -273,6 +273,7 @@ namespace JohnnyCarnage.Items.Game
                 landSound.Dispose();
                 landSound = null;
             }
+            base.Dispose();
         }
 
         /// <summary>

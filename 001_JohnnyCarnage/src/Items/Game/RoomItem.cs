@@ -934,6 +934,20 @@ namespace JohnnyCarnage.Items.Game
                 bulletHitSound.Dispose();
                 bulletHitSound = null;
             }
+
+            if (cashSound != null)
+            {
+                cashSound.Dispose();
+                cashSound = null;
+            }
+
+            if (enemyDeathSound != null)
+            {
+                enemyDeathSound.Dispose();
+                enemyDeathSound = null;
+            }
+
+            base.Dispose();
         }
 
         protected override void DoUpdate()

@@ -97,6 +97,7 @@ namespace JohnnyCarnage.Items.Game
                 shootSound.Dispose();
                 shootSound = null;
             }
+            base.Dispose();
         }
 
         #region Update

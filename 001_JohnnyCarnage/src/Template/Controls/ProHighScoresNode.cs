@@ -62,6 +62,7 @@ namespace JohnnyCarnage.Template.Controls
 
             Highscores.addMesh(background);
             Highscores.addMesh(scoreDetails);
+            Highscores.addMesh(filterDetails);
 
             // One row of text meshes is built per score slot, so the row count is fixed here by
             // the selector and does not change afterwards.

@@ -41,10 +41,8 @@ namespace JohnnyCarnage.Logic.Stage.Attack
 
             for (int i = 0; i < definition.Amount; i++)
             {
-                // Deviation accumulates on the base angle, so each bullet in a burst drifts from
-                // the previous one.
-                baseAngle += GameMath.Random.NextFloat(-definition.Deviation, definition.Deviation);
-                Vector2 direction = GameMath.VectorFromAngle(baseAngle);
+                // Each bullet in a burst deviates from the base angle on its own.
+                Vector2 direction = GameMath.VectorFromAngle(baseAngle + GameMath.Random.NextFloat(-definition.Deviation, definition.Deviation));
 
                 // The horizontal offset is mirrored to the side the bullet flies toward.
                 Vector2 offset = new Vector2(definition.Offset.X * Math.Sign(direction.X), definition.Offset.Y);

@@ -171,8 +171,7 @@ namespace JohnnyCarnage.Logic.Stage.Behavior
                 }
                 else
                 {
-                    // Uses the base Speed from the definition, not the randomized speed field.
-                    speedToApply = owner.Position.X > player.Position.X ? -definition.Speed : +definition.Speed;
+                    speedToApply = owner.Position.X > player.Position.X ? -speed : +speed;
                 }
                 // Horizontal speed eases toward the target by the inertia factor; it is kept
                 // during a jump, so the enemy keeps its run momentum in the air.

@@ -92,7 +92,7 @@ namespace JohnnyCarnage.Logic.Stage.Behavior
             {
                 switchTimeLeft -= owner.Room.Stage.Timer.LastInterval;
 
-                if (switchTimeLeft < 0)
+                if (switchTimeLeft <= 0)
                 {
                     // OnEnabled picks a new random direction, which may be the same one, and
                     // starts a new switch period.

@@ -110,9 +110,8 @@ namespace JohnnyCarnage.Logic.Stage.Behavior
                 {
                     currentBehavior = newBehavior;
 
-                    // behaviorEnabled is not updated here; CheckPrerequisites on this class sets
-                    // it for the new child.
-                    if (currentBehavior.CheckPrerequisites())
+                    behaviorEnabled = currentBehavior.CheckPrerequisites();
+                    if (behaviorEnabled)
                     {
                         currentBehavior.OnEnabled();
                     }

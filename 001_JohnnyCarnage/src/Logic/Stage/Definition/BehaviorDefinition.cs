@@ -86,9 +86,9 @@ namespace JohnnyCarnage.Logic.Stage.Definition
                     behavior = new TargetAngleBehaviorDefinition();
                     break;
             }
-            // An unknown element name leaves behavior null, so this call throws
-            // NullReferenceException.
-            behavior.Parse(xe);
+            // An unknown element name leaves behavior null, which the callers skip.
+            if (behavior != null)
+                behavior.Parse(xe);
             return behavior;
         }
     }

@@ -26,6 +26,8 @@ namespace JohnnyCarnage.Logic.Stage.Definition
         public static RoomLayoutDefinition ParseXml(XElement xe)
         {
             RoomLayoutDefinition rld = new RoomLayoutDefinition();
+            rld.minLevel = xe.ParseIntAttribute("minLevel");
+            rld.maxLevel = xe.ParseIntAttribute("maxLevel");
             XElement tilesElement = xe.Element("RoomLayout");
             XElement roomDataElement = xe.Element("TileData");
             if (roomDataElement != null)

@@ -60,10 +60,10 @@ namespace JohnnyCarnage.Logic.Stage.Room
             enemyDefinition = GameMath.Random.PickOne<EnemyDefinition>(definitions);
 
             children = new List<Enemy>(enemyDefinition.SpawnMaxAlive);
-            // Both counters start at half the interval, so the first spawn comes after half the
-            // usual wait.
+            // Both counters start at half the interval (the wait in seconds, as Update keeps it),
+            // so the first spawn comes after half the usual wait.
             spawnTime = enemyDefinition.SpawnInterval/2;
-            timeUntilNextSpawn = enemyDefinition.SpawnInterval / 2;
+            timeUntilNextSpawn = enemyDefinition.SpawnInterval / 2000f;
             // Starting at the full death delay means the first spawn is not held back by it.
             childrenDeath = enemyDefinition.SpawnDeathDelay;
         }

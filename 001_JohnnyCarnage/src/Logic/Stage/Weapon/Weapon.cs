@@ -39,7 +39,7 @@ namespace JohnnyCarnage.Logic.Stage.Weapon
             kickback = 0;
             // Bullet time sets the fire-rate factor to 2.
             attackGroup.FireRateFactor = bulletTime ? 2 : 1;
-            if (attackGroup.CanAttack())
+            if (attackGroup.CanAttack() && (!useAmmo || ammo > 0))
             {
                 var result = attackGroup.Attack(player.Orientation);
 
