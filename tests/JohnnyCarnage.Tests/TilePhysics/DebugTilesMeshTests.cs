@@ -32,12 +32,14 @@ namespace JohnnyCarnage.Tests.Physics
             Assert.Equal(new[] { new Vector3(10f, 10f, 0f), new Vector3(10f, 20f, 0f), new Vector3(20f, 10f, 0f), new Vector3(20f, 20f, 0f) }, corners);
         }
 
-        // A room-sized grid (30 x 25 tiles) is more than the mesh's 4096 vertices hold: the mesh
-        // must draw what fits instead of writing past its buffer.
+        // A room-sized grid (30 x 25 tiles) and a body are more than the mesh's 4096 vertices
+        // hold: the mesh must draw what fits instead of writing past its buffer.
         [Fact]
         public void RoomSizedGridStaysWithinTheMeshBuffer()
         {
             World world = new World(new Quasar.Global.Int2(30, 25), new Vector2(10f));
+            new Body(world, new Vector2(4f, 4f));
+            world.Step(Worlds.Dt);
             DebugTilesMesh mesh = new DebugTilesMesh(world);
 
             mesh.updateMesh();
