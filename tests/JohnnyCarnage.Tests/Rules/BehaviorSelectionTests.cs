@@ -108,6 +108,19 @@ namespace JohnnyCarnage.Tests.Rules
             Assert.True(turns >= 3, "turns: " + turns);
         }
 
+        // A Random with no child it knows stays chosen and holds the enemy still, past its
+        // switch time too.
+        [Fact]
+        public void RandomWithoutChildrenHoldsTheEnemyStill()
+        {
+            Play play = new Play(Play.Arena);
+            Enemy enemy = Probe(play, "<Random min_duration='100' max_duration='100'><Jump/></Random>@3", 50f, 0f);
+
+            play.Run(500);
+
+            Assert.Equal("", Label(enemy));
+        }
+
         // Random switches to a randomly picked child, never sooner than min_duration after the
         // last switch, and in time every child gets its turn.
         [Fact]

@@ -100,7 +100,7 @@ namespace JohnnyCarnage.Logic.Stage.Behavior
             // when it was picked.
             int diff = (int)owner.Room.Stage.Timer.TimeSince(enableTime);
 
-            if (diff > duration)
+            if (diff > duration && currentBehavior != null)
             {
                 // The same child can be picked again; then nothing changes and the timer is not
                 // reset, so a new pick is tried on the next frame.
