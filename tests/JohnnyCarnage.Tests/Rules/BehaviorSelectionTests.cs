@@ -93,7 +93,7 @@ namespace JohnnyCarnage.Tests.Rules
         public void MoveRandomKeepsPickingDirectionsEverySwitchTime()
         {
             Play play = new Play(Play.Arena);
-            Enemy enemy = play.Spawn("<Walker health=\"5\" size=\"5,8\" mass=\"1\"><Behaviors><MoveRandom speed=\"10\" switch_time=\"160\"/></Behaviors></Walker>", 70f, Play.FloorY);
+            Enemy enemy = play.Spawn("<Walker health='5' size='5,8' mass='1'><Behaviors><MoveRandom speed='10' switch_time='160'/></Behaviors></Walker>", 70f, Play.FloorY);
             int turns = 0;
             EntityOrientation last = enemy.Orientation;
 

@@ -64,7 +64,7 @@ namespace JohnnyCarnage.Tests.Rules
             Play play = new Play(Play.Arena);
             play.Put(30f);
             play.Player.SwitchWeapon(WeaponDefinition.ParseXml(System.Xml.Linq.XElement.Parse(
-                "<Burst><Attack><Bullet amount=\"12\" deviation=\"10\" speed=\"60\" range=\"300\"/></Attack></Burst>")));
+                "<Burst><Attack><Bullet amount='12' deviation='10' speed='60' range='300'/></Attack></Burst>")));
             play.Frame(Buttons.X);
             play.Frame();
 
